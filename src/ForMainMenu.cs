@@ -3,15 +3,50 @@ using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using UnityEngine.Purchasing;
 using System.Collections.Generic;
-using UnityEngine.Purchasing.Security;
-using Facebook.Unity;
 using AppodealAds.Unity.Common;
 using AppodealAds.Unity.Api;
 
 public partial class ForMainMenu : MonoBehaviour, IRewardedVideoAdListener
 {
+    public List<GameObject> shops = new List<GameObject>();
+    public List<GameObject> locks = new List<GameObject>();
+    public GameObject shop;
+    public GameObject shopInBoobay;
+    public GameObject money;
+    public GameObject canvas;
+
+    public GameObject bloodColor;
+    public GameObject autoAim;
+    public GameObject realAutoAim;
+    public GameObject difficulty;
+    public List<GameObject> diff = new List<GameObject>();
+    public GameObject backgroundOptions;
+    public GameObject sound;
+
+    public int numberShop;
+    public GameObject backgroundStartShop;
+    public GameObject newShop;
+    public GameObject backgroundBuyNewShop;
+    public GameObject backgroundNoMoney;
+    public GameObject minusMoney;
+    public AudioClip buyingShop;
+    public AudioClip noMoney;
+    public GameObject backgroundDifficulty;
+
+    public List<GameObject> changeWeapons = new List<GameObject>();
+    public List<GameObject> weaponsHero_1 = new List<GameObject>();
+    public List<GameObject> heroes_1 = new List<GameObject>();
+    public List<GameObject> heroes_2 = new List<GameObject>();
+
+    void Start()
+    {
+        // The map opens as BackToMainMenu leaves it: shops, locks and money label from the saved
+        // data, and the menu heroes holding the chosen weapon.
+        StartCoroutine("SetShopsOnMap");
+        SetWeaponsOnSkinsHero();
+    }
+
     IEnumerator SetShopsOnMap()
     {
         // Saved shops are restored only after GetMainMap has written FirstGame as "no". A fresh
@@ -724,5 +759,38 @@ public partial class ForMainMenu : MonoBehaviour, IRewardedVideoAdListener
                 break;
             }
         }
+    }
+
+    public void InstMusic(AudioClip music)
+    {
+        // As the hero's InstMusic: each sound gets its own object and AudioSource, so overlapping
+        // clips do not cut each other off, and the object goes after 5 seconds.
+        GameObject newAudio = new GameObject("Audio", typeof(AudioSource));
+        newAudio.transform.position = transform.position;
+        newAudio.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("Volume");
+        newAudio.GetComponent<AudioSource>().clip = music;
+        newAudio.GetComponent<AudioSource>().Play();
+        Destroy(newAudio, 5f);
+    }
+
+    // The map shows no ads, so the listener methods do nothing.
+    public void onRewardedVideoLoaded()
+    {
+    }
+
+    public void onRewardedVideoFailedToLoad()
+    {
+    }
+
+    public void onRewardedVideoShown()
+    {
+    }
+
+    public void onRewardedVideoFinished(int amount, string name)
+    {
+    }
+
+    public void onRewardedVideoClosed()
+    {
     }
 }
