@@ -3,9 +3,6 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Text;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.Purchasing;
-using Facebook.Unity;
 
 public class GetPoints : MonoBehaviour {
 
@@ -382,7 +379,7 @@ public class GetPoints : MonoBehaviour {
 			StartCoroutine("setNewItemsOnLevel50");
 		}
 
-		else if ((int)(random * PlayerPrefs.GetFloat("HeroLucky")) >= (pers30 + pers50))
+		else if ((int)(random * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
 		{
 			if (name == "multicooker_m")
 			{

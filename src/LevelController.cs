@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Facebook.Unity;
 
 public class LevelController : MonoBehaviour
 {

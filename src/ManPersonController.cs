@@ -7,7 +7,7 @@ public class ManPersonController : BasePersonController {
 	public GameObject personPartSideLeft;
 	public GameObject personPartSideRight;
 
-	void generateTexture (){
+	protected override void generateTexture (){
 		// Base part runs first so the inherited texture material is set before it is copied onto
 		// the five extra body parts.
 		base.generateTexture ();

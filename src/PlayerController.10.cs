@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.Unity;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
 

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using AppodealAds.Unity.Common;
 using System.Linq;
 using UnityEngine.EventSystems;
-using GameAnalyticsSDK;
 using UnityEngine.AI;
 
 public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
@@ -375,8 +374,8 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         name = item.GetComponent<ForBox>().boxImage.name;
         // a is an integer from 0 to 99. For example, with pers30 = 40 and pers50 = 30, a from 0 to
         // 40 gives -30 and a from 41 to 69 gives -50. For a from 70 up, -70 needs (int)(a *
-        // HeroLucky) >= 70. The chain has no final else, so a HeroLucky below 1 (GetFloat returns
-        // 0 for a missing key) can leave no respawn scheduled at all.
+        // HeroLucky) >= 70. The chain has no final else, so a HeroLucky below 1 can leave no
+        // respawn scheduled at all; a missing key counts as 1.
         int a = UnityEngine.Random.Range(0, 100);
 
         // The chance split applies only when scene minus CountShops equals 2. Every other case
@@ -391,7 +390,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             {
                 StartCoroutine("setNewItemsOnLevel50");
             }
-            else if ((int)(a * PlayerPrefs.GetFloat("HeroLucky")) >= (pers30 + pers50))
+            else if ((int)(a * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
             {
                 if (name == "multicooker_m")
                 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
-using Stores;
-using Facebook.Unity;
 using UnityEngine.UI;
 using UnityEngine.AI;
 using System;
@@ -658,7 +655,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         showItems = GameObject.Find("ShowItems").gameObject;
         showItems.SetActive(false);
 
-        // A missing MooveSpeed reads 0.
         speed = PlayerPrefs.GetFloat("MooveSpeed");
 
         mainAim.transform.localPosition = new Vector3(0.028f, 0.08f, 0.46f);
@@ -998,14 +994,14 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         }
 
         // Difficulty below 1 adds a flat 100 after scaling. allHealth 500 with HeroHelath 1.2
-        // gives 700, or 600 at higher difficulty. A missing HeroHelath reads 0, leaving 100 or 0.
+        // gives 700, or 600 at higher difficulty. A missing HeroHelath counts as 1.
         if (difficulty < 1)
         {
-            allHealth = Mathf.RoundToInt((allHealth * PlayerPrefs.GetFloat("HeroHelath")) + 100);
+            allHealth = Mathf.RoundToInt((allHealth * PlayerPrefs.GetFloat("HeroHelath", 1f)) + 100);
         }
         else
         {
-            allHealth = Mathf.RoundToInt((allHealth * PlayerPrefs.GetFloat("HeroHelath")));
+            allHealth = Mathf.RoundToInt((allHealth * PlayerPrefs.GetFloat("HeroHelath", 1f)));
         }
         health = allHealth;
         laserStart = weapons[0].transform.GetChild(1).gameObject;

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using AppodealAds.Unity.Api;

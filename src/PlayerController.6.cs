@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
-using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
-using UnityEngine.Rendering;
 using UnityEngine.EventSystems;
 
 //MARK: - Class

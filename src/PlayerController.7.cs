@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using System.Collections;
 using UnityEngine.UI;
-using Facebook.Unity;
 
 public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdListener
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Facebook.Unity;
 using System.Runtime.ExceptionServices;
-using UnityEngine.Purchasing;
 using AppodealAds.Unity.Common;
 
 public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
@@ -391,5 +389,29 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 				break;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Prices the bundle shown: each health and grenade offer costs the number on its child 0, and
+	/// nothing once its cap marker (child 3) shows. The sum is saved as EmergencyMoney, which
+	/// BuyEmergency charges, and shown on the popup's last child, the paid button.
+	/// </summary>
+	void ChangePrice()
+	{
+		int price = 0;
+		foreach (var offers in new[] { emergencyHealth, emergencyGrenade })
+		{
+			foreach (GameObject offer in offers)
+			{
+				if (offer.activeSelf && !offer.transform.GetChild(3).gameObject.activeSelf)
+				{
+					price += int.Parse(offer.transform.GetChild(0).GetComponent<Text>().text);
+				}
+			}
+		}
+		PlayerPrefs.SetInt("EmergencyMoney", price);
+		PlayerPrefs.Save();
+		Transform panel = backgroundShowEmergency.transform.GetChild(0).GetChild(0);
+		panel.GetChild(panel.childCount - 1).GetComponentInChildren<Text>().text = price.ToString();
 	}
 }

@@ -372,7 +372,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         PlayerPrefs.SetString("Lucky", string.Empty);
         PlayerPrefs.SetString("ExtraTimeEnd", string.Empty);
 
-        PlayerPrefs.SetFloat("MooveSpeed", PlayerPrefs.GetFloat("MooveSpeed") * PlayerPrefs.GetFloat("HeroSpeed"));
+        PlayerPrefs.SetFloat("MooveSpeed", PlayerPrefs.GetFloat("MooveSpeed", speed) * PlayerPrefs.GetFloat("HeroSpeed", 1f));
         PlayerPrefs.Save();
 
         animator = GetComponent<Animator>();

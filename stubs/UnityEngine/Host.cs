@@ -338,14 +338,14 @@ namespace UnityEngine
             try
             {
                 copy = CopyObject(original, map);
+                foreach (var pair in map)
+                    if (pair.Key is Component)
+                        CopyFields(pair.Key, pair.Value, map);
                 copy.name = original.name + "(Clone)";
                 copy.isPrefab = false;
                 if (parent != null) copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-                foreach (var pair in map)
-                    if (pair.Key is Component)
-                        CopyFields(pair.Key, pair.Value, map);
             }
             finally
             {

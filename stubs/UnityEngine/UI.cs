@@ -16,8 +16,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        [SerializeField] float m_FillAmount = 1f;
+
         public Sprite sprite;
-        public float fillAmount = 1f;
+        /// <summary>Kept between 0 and 1, as Unity does.</summary>
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
     public class Text : Graphic

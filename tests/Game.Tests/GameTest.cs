@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
+        AppodealAds.Unity.Api.Appodeal.rewardedVideoReady = true;
     }
 
     public void Dispose() => Assert.Empty(Host.Errors);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The hero's aiming, enabled once the weapons and aim points are set up.
+/// </summary>
+public class ForAim : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A cart's box detector, switched off when the cart is dropped.
+/// </summary>
+public class ForDetectBoxes : MonoBehaviour
+{
+}
