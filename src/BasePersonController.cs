@@ -46,10 +46,15 @@ public class BasePersonController : MonoBehaviour
 
     /// <summary>
     /// A person with no texture chosen yet gets one for its kind; the texture is then applied
-    /// through generateTexture. Kinds with no textures (a Woman) keep the prefab look.
+    /// through generateTexture. Kinds with no textures (a Woman) keep the prefab look, and so do
+    /// wild raiders and bodyguards (names starting "Wild" or "Secu", as in WomanPersonController).
     /// </summary>
     protected void Start()
     {
+        if (name.StartsWith("Wild") || name.StartsWith("Secu"))
+        {
+            return;
+        }
         if (texture == null)
         {
             texture = levelController.generateTexture(person);

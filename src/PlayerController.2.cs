@@ -427,7 +427,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             else if (scene == 6)
             {
                 if (PlayerPrefs.GetInt("Tasks4_4") < 3 &
-                    PlayerPrefs.GetString("3security") == "Thompson")
+                    PlayerPrefs.GetString("4security") == "Thompson")
                 {
                     PlayerPrefs.SetInt("Tasks4_4", PlayerPrefs.GetInt("Tasks4_4") + 1);
                     PlayerPrefs.Save();
@@ -513,7 +513,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             else if (scene == 6)
             {
                 if (PlayerPrefs.GetInt("Tasks4_4") < 3 &
-                    PlayerPrefs.GetString("3security") == "Thompson")
+                    PlayerPrefs.GetString("5security") == "Thompson")
                 {
                     PlayerPrefs.SetInt("Tasks4_4", PlayerPrefs.GetInt("Tasks4_4") + 1);
                     PlayerPrefs.Save();

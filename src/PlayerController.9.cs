@@ -392,14 +392,16 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 	}
 
 	/// <summary>
-	/// Prices the bundle shown: each health and grenade offer costs the number on its child 0, and
-	/// nothing once its cap marker (child 3) shows. The sum is saved as EmergencyMoney, which
-	/// BuyEmergency charges, and shown on the popup's last child, the paid button.
+	/// Prices the bundle BuyEmergency grants: the _2 offers while panel child 0 shows, the plain
+	/// ones otherwise. Each health and grenade offer costs the number on its child 0, and nothing
+	/// once its cap marker (child 3) shows. The sum is saved as EmergencyMoney, which BuyEmergency
+	/// charges, and shown on the popup's last child, the paid button.
 	/// </summary>
 	void ChangePrice()
 	{
 		int price = 0;
-		foreach (var offers in new[] { emergencyHealth, emergencyGrenade })
+		Transform panel = backgroundShowEmergency.transform.GetChild(0).GetChild(0);
+		foreach (var offers in panel.GetChild(0).gameObject.activeSelf ? new[] { emergencyHealth_2, emergencyGrenade_2 } : new[] { emergencyHealth, emergencyGrenade })
 		{
 			foreach (GameObject offer in offers)
 			{
@@ -411,7 +413,6 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 		}
 		PlayerPrefs.SetInt("EmergencyMoney", price);
 		PlayerPrefs.Save();
-		Transform panel = backgroundShowEmergency.transform.GetChild(0).GetChild(0);
 		panel.GetChild(panel.childCount - 1).GetComponentInChildren<Text>().text = price.ToString();
 	}
 }
