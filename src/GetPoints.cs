@@ -359,7 +359,7 @@ public class GetPoints : MonoBehaviour {
 	/// Rolls which discount the restocked copy of `item` gets. `name` is set here from the box
 	/// image and read later by SetupItem inside the coroutine.
 	/// </summary>
-	public void setNewItemsOnLevel(GameObject item, float pers70, float pers50, float pers30)
+	public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
 	{
 		name = item.GetComponent<ForBox>().boxImage.name;
 		// random is 0 to 99. Example with pers30 = 40 and pers50 = 30: a roll of 0 to 40 gives

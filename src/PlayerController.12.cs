@@ -84,7 +84,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                         if (Mathf.RoundToInt(cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().sell / 100.0f * (100 - cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().saleOff)) <= PlayerPrefs.GetInt("Money"))
                         {
 
-                            if (cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().point.gameObject != null)
+                            if (cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().point != null)
                             {
                                 setNewItemsOnLevel(cart.GetComponent<ForCartMass>().getUpedItems[i].gameObject, cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().pers30, cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().pers50, cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().pers70);
                             }
@@ -111,11 +111,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
                             AddItems(PlayerPrefs.GetInt("CountItems").ToString());
 
-                            // CountItems must grow only after the four keys and AddItems above, or
-                            // the next purchase would overwrite this record.
-                            PlayerPrefs.SetInt("CountItems", PlayerPrefs.GetInt("CountItems") + 1);
-                            PlayerPrefs.Save();
-
                             if (PlayerPrefs.GetInt("SaleOff" + PlayerPrefs.GetInt("CountItems").ToString()) == 30)
                             {
                                 // Random.Range with ints excludes the upper bound, so this timer
@@ -131,6 +126,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                             {
                                 PlayerPrefs.SetFloat("Timer" + PlayerPrefs.GetInt("CountItems").ToString(), Random.Range(60, 150));
                             }
+                            // CountItems must grow only after the four keys, AddItems and the timer
+                            // above, or the next purchase would overwrite this record.
+                            PlayerPrefs.SetInt("CountItems", PlayerPrefs.GetInt("CountItems") + 1);
                             PlayerPrefs.Save();
 
                             // The money label is refreshed from the saved value after the
@@ -369,7 +367,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     /// Picks which discounted respawn to schedule for a bought item, using a roll from 0 to 99
     /// against the pers thresholds.
     /// </summary>
-    public void setNewItemsOnLevel(GameObject item, float pers70, float pers50, float pers30)
+    public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
     {
         name = item.GetComponent<ForBox>().boxImage.name;
         // a is an integer from 0 to 99. For example, with pers30 = 40 and pers50 = 30, a from 0 to

@@ -641,9 +641,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		item.transform.GetChild(3).GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("SaleImage" + number));
 		item.transform.GetChild(6).GetComponent<Text>().text = PlayerPrefs.GetString("Date" + number);
 		item.transform.GetChild(8).GetComponent<Text>().text = PlayerPrefs.GetInt("Sell" + number).ToString();
-		// The saving is list minus sale price, for example 1000 and 800 give 200. This parses both
-		// labels back, so both must hold whole numbers.
-		item.transform.GetChild(5).GetComponent<Text>().text = (int.Parse(item.transform.GetChild(2).GetComponent<Text>().text) - int.Parse(item.transform.GetChild(1).GetComponent<Text>().text)).ToString();
+		// The saving is list minus sale price, for example 1000 and 800 give 200, or 125 and 62.5
+		// give 62.5. This parses both labels back; the sale price may be fractional.
+		item.transform.GetChild(5).GetComponent<Text>().text = (int.Parse(item.transform.GetChild(2).GetComponent<Text>().text) - float.Parse(item.transform.GetChild(1).GetComponent<Text>().text)).ToString();
 
 		// The content height grows by 230 per item, which is slightly more than the 225 step.
 		scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 230 * scroll.transform.childCount);
