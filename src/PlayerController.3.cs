@@ -519,7 +519,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                 {
                     PlayerPrefs.SetInt("firstWeaponBulletsCount", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
                 }
-                else if (PlayerPrefs.GetString("secondWeapon") == "Desert" || PlayerPrefs.GetString("secondWeapon") == "Desert_revers")
+                else if (PlayerPrefs.GetString("secondWeapon") == "Desert" || PlayerPrefs.GetString("secondWeapon") == "Desert_reverse")
                 {
                     PlayerPrefs.SetInt("secondWeaponBulletsCount", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
                 }
@@ -528,7 +528,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             else if (weaponName == "Uzi")
             {
                 PlayerPrefs.SetInt("ammo_Uzi", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
-                if (PlayerPrefs.GetString("firstWeapon") == "Uzi" || PlayerPrefs.GetString("firstWeapon") == "Uzi_reverse")
+                if (PlayerPrefs.GetString("firstWeapon") == "Uzi" || PlayerPrefs.GetString("firstWeapon") == "Uzi_revers")
                 {
                     PlayerPrefs.SetInt("firstWeaponBulletsCount", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
                 }

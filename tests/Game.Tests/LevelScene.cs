@@ -161,8 +161,9 @@ public class LevelScene
         Ui("nextWeaponImage", Img, Img);
         Ui("TakeItem", None, Img, Txt, Txt);
         Ui("change", None, None, None, None, None, None, None);
+        // Child 1 is the cooldown overlay, named as SetFillAmountLess expects ("Mine1").
         foreach (string name in new[] { "GrenadeFire", "GrenadeFlash", "Mine", "health_little", "health_big" })
-            Ui(name, None, Txt, Img);
+            Ui(name, None, Txt, Img).transform.GetChild(1).name = name + "1";
         Ui("BackgroundLoad", None, None, Txt, Img, None, Img);
         var forRainbow = Ui("ForRainbow", new[] { typeof(Image), typeof(Button) });
         this["RainbowFull"].transform.SetParent(forRainbow.transform, false);
@@ -287,7 +288,7 @@ public class LevelScene
             shooting.SellingAmmo = 100;
             shooting.countBuyingAmmo = 30;
             if (i == 10) shooting.rocket = Rocket;
-            flash.transform.localPosition = new Vector3(0, 1, 0.5f);
+            flash.transform.localPosition = new Vector3(0, 1, 1.2f);
             if (i != 0) flash.SetActive(false);
         }
         var aim = Make("Aim", root);
@@ -331,7 +332,7 @@ public class LevelScene
             player.avatar.Add(new Avatar { name = "Avatar" + h });
             player.controller.Add(new RuntimeAnimatorController { name = "Controller" + h });
         }
-        player.cap = Make("Cap", Heroes[0]);
+        player.cap = Make("Cap", Heroes[0].transform.GetChild(0).gameObject);
         player.cap.SetActive(false);
 
         player.mainTheme.Add(clip);
@@ -362,6 +363,7 @@ public class LevelScene
         player.laserPoint = Prefab("LaserPoint");
         player.smoke = Prefab("Smoke");
         player.plusAmmoAndHealth = Prefab("Plus", typeof(Text), typeof(RectTransform), typeof(MinusMoneyAndGold));
+        Child(player.plusAmmoAndHealth, "Icon", typeof(Image));
         player.missionCompleteMoney = Prefab("MissionComplete", typeof(Text), typeof(RectTransform));
         player.floorBlood.Add(Prefab("Blood"));
         player.floorBloodGreen.Add(Prefab("BloodGreen"));
