@@ -181,8 +181,6 @@ namespace UnityEngine
                 World.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -206,12 +204,6 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.root == routine).ToList()) c.Stop();
         }
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopAllCoroutines()
-        {
-            foreach (var c in coroutines.ToList()) c.Stop();
-        }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

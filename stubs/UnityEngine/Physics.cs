@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public class PhysicMaterial : Object { }
 
@@ -57,6 +57,9 @@ namespace UnityEngine
         internal override Vector3 LocalCenter => center;
     }
 
+    /// <summary>Without a mesh, a mesh collider is the unit box of its transform.</summary>
+    public class MeshCollider : Collider { }
+
     public class CapsuleCollider : Collider
     {
         public Vector3 center = Vector3.zero;
@@ -75,11 +78,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Without a mesh, a mesh collider is the unit box of its transform.</summary>
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
+
 
     public class Rigidbody : Component
     {
@@ -91,19 +90,12 @@ namespace UnityEngine
         public Vector3 centerOfMass;
 
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Physics.stepTime; break;
-                case ForceMode.Acceleration: velocity += force * Physics.stepTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Physics.stepTime;
         }
 
         /// <summary>A force away from the blast, falling off linearly to zero at the radius; lifted by upwardsModifier.</summary>
@@ -128,9 +120,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -190,8 +179,6 @@ namespace UnityEngine
                 if (!triggers.Contains(p) && p.Item1.Active && p.Item2.Active) Send(p, "OnTriggerExit", false);
             foreach (var p in collisions)
                 Send(p, lastCollisions.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", true);
-            foreach (var p in lastCollisions.ToList())
-                if (!collisions.Contains(p) && p.Item1.Active && p.Item2.Active) Send(p, "OnCollisionExit", true);
             lastTriggers = triggers;
             lastCollisions = collisions;
         }

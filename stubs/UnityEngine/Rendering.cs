@@ -32,7 +32,6 @@ namespace UnityEngine
         /// <summary>Repeat wrap mode: coordinates outside the texture wrap around.</summary>
         public Color GetPixel(int x, int y) => pixels[Wrap(y, height) * width + Wrap(x, width)];
         public void SetPixel(int x, int y, Color color) => pixels[Wrap(y, height) * width + Wrap(x, width)] = color;
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -108,11 +107,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3[] m_Positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, value);
-        }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
     }

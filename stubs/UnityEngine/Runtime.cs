@@ -18,20 +18,17 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         /// <summary>Scaled game time since the world was reset.</summary>
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float timeScale { get => m_TimeScale; set => m_TimeScale = Math.Max(0f, value); }
-        public static int frameCount => World.frameCount;
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = time = 0f;
             m_TimeScale = 1f;
         }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * m_TimeScale;
             time += deltaTime;
         }
@@ -155,7 +152,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
