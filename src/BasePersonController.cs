@@ -5,8 +5,8 @@ using UnityEngine.AI;
 
 /// <summary>
 /// Base of every non-player person: shoppers, bosses, wild raiders and hired bodyguards. It holds
-/// their life, weapons and look, and what happens when a blast knocks them down (GetUp), kills
-/// them (Die) or blows them apart (bloodExplosion).
+/// their life, weapons and look, how they walk and fight while they stand, and what happens when a
+/// blast knocks them down (GetUp), kills them (Die) or blows them apart (bloodExplosion).
 /// </summary>
 public class BasePersonController : MonoBehaviour
 {
@@ -15,6 +15,8 @@ public class BasePersonController : MonoBehaviour
     public List<GameObject> personParts = new List<GameObject>();
     public GameObject personPartHead;
     public GameObject personPartBody;
+    public GameObject personPartCap;
+    public GameObject personPartGlasses;
     public Material texture;
     public float life = 100;
     public float allLife = 100;
@@ -37,6 +39,10 @@ public class BasePersonController : MonoBehaviour
     public bool isWater;
     public bool isBloodTrackBody;
 
+    NavMeshAgent agent;
+    GameObject point;
+    bool isToCass;
+
     void Awake()
     {
         // Subclasses read the level's textures before base.Start, so the controller is found here.
@@ -45,15 +51,32 @@ public class BasePersonController : MonoBehaviour
     }
 
     /// <summary>
-    /// A person with no texture chosen yet gets one for its kind; the texture is then applied
-    /// through generateTexture. Kinds with no textures (a Woman) keep the prefab look, and so do
-    /// wild raiders and bodyguards (names starting "Wild" or "Secu", as in WomanPersonController).
+    /// A wild raider comes for the hero. A shopper wears its cap and glasses by the level's chances
+    /// for its kind, in one of the level's colours, and a shopper with no texture chosen yet gets
+    /// one for its kind; the texture is then applied through generateTexture. Kinds with no
+    /// textures (a Woman) keep the prefab look, and so do wild raiders and bodyguards (names
+    /// starting "Wild" or "Secu", as in WomanPersonController).
     /// </summary>
     protected void Start()
     {
+        agent = GetComponent<NavMeshAgent>();
+        if (name.StartsWith("Wild"))
+        {
+            setTarget(levelController.player.gameObject);
+        }
         if (name.StartsWith("Wild") || name.StartsWith("Secu"))
         {
             return;
+        }
+        if (levelController.generateCap(person))
+        {
+            personPartCap.SetActive(true);
+            personPartCap.GetComponent<Renderer>().material.color = levelController.generateCapColor();
+        }
+        if (levelController.generateGlasses(person))
+        {
+            personPartGlasses.SetActive(true);
+            personPartGlasses.GetComponent<Renderer>().material.color = levelController.generateGlassesColor();
         }
         if (texture == null)
         {
@@ -63,6 +86,43 @@ public class BasePersonController : MonoBehaviour
         {
             generateTexture();
         }
+    }
+
+    /// <summary>
+    /// Runs while the person stands (the component is off while it is down or dead). With a living
+    /// target it stops, turns to it and fires; a dead or missing target is dropped. Otherwise a
+    /// bodyguard follows mrPresident, and anyone else walks to a target point of the level, then to
+    /// a checkout, then to a new target point, and so on.
+    /// </summary>
+    void Update()
+    {
+        if (isEnemyAttack)
+        {
+            if (target && (target.GetComponent<PlayerController>() ? target.GetComponent<PlayerController>().health > 0 : target.GetComponent<BasePersonController>().life > 0))
+            {
+                agent.isStopped = true;
+                Vector3 look = target.transform.position - transform.position;
+                look.y = 0f;
+                transform.rotation = Quaternion.LookRotation(look);
+                isWeaponShoot = true;
+                animator.SetBool("isWalk", false);
+                return;
+            }
+            setTarget(null);
+        }
+        isWeaponShoot = false;
+        agent.isStopped = false;
+        if (mrPresident)
+        {
+            agent.destination = mrPresident.transform.position;
+        }
+        else if (point == null || agent.remainingDistance <= agent.stoppingDistance)
+        {
+            isToCass = point != null && !isToCass;
+            point = isToCass ? levelController.generateCassPoint() : levelController.generateTargetPoint();
+            agent.destination = point.transform.position;
+        }
+        animator.SetBool("isWalk", agent.remainingDistance > agent.stoppingDistance);
     }
 
     protected virtual void generateTexture()

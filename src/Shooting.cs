@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One weapon's gun, on a child of the hero or of a person. While its owner's isWeaponShoot is on
 /// it fires every timeBetweenBullets: one round from the magazine (curAmmo), the muzzle effect and
-/// its sound, and a ray ahead that damages the first person or Health it hits. A launcher
+/// its sound, and a ray ahead that damages the first person, Health or hero it hits; a person hit
+/// turns on the shooter. A launcher
 /// (rocket set) fires a rocket instead. An empty magazine is refilled from the reserve (allAmmo)
 /// by the Reload coroutine.
 /// </summary>
@@ -78,9 +79,12 @@ public class Shooting : MonoBehaviour
             // Body parts are children of the person, so the person is the hit object's parent.
             Transform hit = shootHit.transform;
             BasePersonController person = hit.parent ? hit.parent.GetComponent<BasePersonController>() : null;
-            float hurt = damage * PlayerPrefs.GetFloat("WeaponDamage", 1f);
+            // The WeaponDamage upgrade is the hero's: it scales his bullets only.
+            float hurt = owner.name == "Player" ? damage * PlayerPrefs.GetFloat("WeaponDamage", 1f) : damage;
             if (person && person.gameObject != owner && person.life > 0)
             {
+                // As a blast does, the bullet turns the person on whoever shot it.
+                person.setTarget(owner);
                 person.life -= hurt;
                 if (person.life <= 0)
                 {

@@ -554,6 +554,9 @@ namespace UnityEngine
             frameCount++;
             Time.Advance(Host.FrameTime);
             Physics.Step(Time.deltaTime);
+            foreach (AI.NavMeshAgent agent in Objects.Where(g => g.InScene && g.activeInHierarchy)
+                         .SelectMany(g => g.components).OfType<AI.NavMeshAgent>().Where(a => a.enabled).ToList())
+                agent.Step(Time.deltaTime);
             var behaviours = Objects.Where(g => g.InScene && g.activeInHierarchy)
                 .SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in behaviours)

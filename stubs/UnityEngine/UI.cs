@@ -94,16 +94,6 @@ namespace UnityEngine.EventSystems
     }
 }
 
-namespace UnityEngine.AI
-{
-    public class NavMeshAgent : Behaviour
-    {
-        public int avoidancePriority = 50;
-    }
-
-    public class NavMeshObstacle : Behaviour { }
-}
-
 namespace UnityEngine.Analytics
 {
     public enum AnalyticsResult { Ok }

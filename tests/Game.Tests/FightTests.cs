@@ -388,6 +388,7 @@ public class FightTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Kills"));
 
         var target = Man(level, new Vector3(0, 0.5f, 12.5f));
+        target.GetComponent<NavMeshAgent>().speed = 0f;
         player.UseGrenadeFire();
         player.UseGrenadeFlash();
         Assert.Equal("x1", Count("GrenadeFire"));

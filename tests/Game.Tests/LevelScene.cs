@@ -79,7 +79,7 @@ public class LevelScene
         return g;
     }
 
-    /// <summary>A person prefab: seven weapon slots (children 0-6, hidden), the body as child 7, and its weapons.</summary>
+    /// <summary>A person prefab: seven loaded guns (children 0-6, hidden), the body as child 7, its cap, glasses and weapons.</summary>
     public static GameObject PersonPrefab(string name, bool woman)
     {
         var root = Prefab(name, typeof(Animator), typeof(NavMeshAgent), typeof(Rigidbody), typeof(AudioSource));
@@ -87,6 +87,7 @@ public class LevelScene
         for (int i = 0; i < 7; i++)
         {
             var slot = Child(root, "Slot" + i, typeof(Shooting), typeof(AudioSource));
+            slot.GetComponent<Shooting>().curAmmo = slot.GetComponent<Shooting>().ammoInWeapon = 30;
             slot.SetActive(false);
         }
         var body = Child(root, "Body", typeof(SkinnedMeshRenderer), typeof(CapsuleCollider), typeof(Rigidbody));
@@ -116,6 +117,10 @@ public class LevelScene
             person = m;
         }
         person.personPartBody = body;
+        person.personPartCap = Child(root, "Cap", typeof(MeshRenderer));
+        person.personPartGlasses = Child(root, "Glasses", typeof(MeshRenderer));
+        person.personPartCap.SetActive(false);
+        person.personPartGlasses.SetActive(false);
         person.personParts.Add(body);
         person.personParts.Add(bottom);
         for (int i = 0; i < 7; i++)

@@ -71,6 +71,17 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void J11_ABodyguardFollowsTheHeroAsHeWalks()
+    {
+        Hire(1, 100, "Weapon3");
+        var level = Level(3);
+        var guard = level.Player.securitys[0];
+        level.Player.transform.position = new Vector3(-10, 0, 10);
+        Host.Run(5f);
+        Assert.True(Vector3.Distance(guard.transform.position, level.Player.transform.position) < 1f);
+    }
+
+    [Fact]
     public void J11_SpentGuardsStayHomeAndOnlyThompsonGuardsCountInZone4()
     {
         Hire(1, 1, "Weapon0");
