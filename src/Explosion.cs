@@ -245,287 +245,7 @@ public class Explosion : MonoBehaviour
                             // -10.
                             if (whoShoot.name == "Player" & hit.transform.parent.GetComponent<BasePersonController>().life <= damage)
                             {
-                                PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
-                                PlayerPrefs.Save();
-                                // Per-scene mission counters. The pattern is the same throughout:
-                                // a counter rises only while below its goal, and MissionComplete
-                                // fires on the exact step that reaches the goal. The reward is
-                                // therefore paid once, and later kills leave the counter alone.
-                                if (whoShoot.GetComponent<PlayerController>().scene == 3 & whoShoot.name == "Player")
-                                {
-                                    if (PlayerPrefs.GetInt("Tasks1_4") < 20)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks1_4", PlayerPrefs.GetInt("Tasks1_4") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks1_4") == 20)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(500, 7);
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks1_6") < 1)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks1_6", PlayerPrefs.GetInt("Tasks1_6") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks1_6") == 1)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 9);
-                                            // The boss flag key is "Boss" plus scene minus 2.
-                                            // Scene 3 writes Boss1 = 2, scene 7 writes Boss5 = 2.
-                                            PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
-                                            PlayerPrefs.Save();
-                                        }
-                                    }
-                                }
-                                else if (whoShoot.GetComponent<PlayerController>().scene == 4 & whoShoot.name == "Player")
-                                {
-
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks2_8") < 1)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks2_8", PlayerPrefs.GetInt("Tasks2_8") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks2_8") == 1)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 8);
-                                            PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
-                                            PlayerPrefs.Save();
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Bomb" && PlayerPrefs.GetInt("Tasks2_1") < 3)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks2_1", PlayerPrefs.GetInt("Tasks2_1") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks2_1") == 3)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(500, 2);
-                                        }
-                                    }
-                                    // Here name is this explosion's own object name. Its prefix
-                                    // (ExplosionBarrel, ExplosionMine, ExplosionGrenade,
-                                    // ExplosionRocket) decides which weapon-specific mission
-                                    // advances.
-                                    if (name.Substring(0, 15) == "ExplosionBarrel" && PlayerPrefs.GetInt("Tasks2_5") < 3)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks2_5", PlayerPrefs.GetInt("Tasks2_5") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks2_5") == 3)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(500, 3);
-                                        }
-                                    }
-                                    // Counts every kill by this explosion in the scene, whatever
-                                    // the enemy kind.
-                                    if (PlayerPrefs.GetInt("Tasks2_3") < 30)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks2_3", PlayerPrefs.GetInt("Tasks2_3") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks2_3") == 30)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 6);
-
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks2_2") < 4)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks2_2", PlayerPrefs.GetInt("Tasks2_2") + 1);
-
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks2_2") == 4)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 7);
-                                        }
-                                    }
-                                }
-                                else if (whoShoot.GetComponent<PlayerController>().scene == 5 & whoShoot.name == "Player")
-                                {
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks3_8") < 1)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_8", PlayerPrefs.GetInt("Tasks3_8") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks3_8") == 1)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 9);
-                                            PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
-                                            PlayerPrefs.Save();
-                                        }
-                                    }
-                                    if (name.Substring(0, 15) == "ExplosionBarrel" && PlayerPrefs.GetInt("Tasks3_9") < 5)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_9", PlayerPrefs.GetInt("Tasks3_9") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks3_9") == 5)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 5);
-                                        }
-                                    }
-                                    if (name.Substring(0, 13) == "ExplosionMine" && PlayerPrefs.GetInt("Tasks3_6") < 5)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_6", PlayerPrefs.GetInt("Tasks3_6") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks3_6") == 5)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(500, 2);
-                                        }
-                                    }
-                                    if (PlayerPrefs.GetInt("Tasks3_5") < 50)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_5", PlayerPrefs.GetInt("Tasks3_5") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks3_5") == 50)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 7);
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Bomb" && PlayerPrefs.GetInt("Tasks3_1") < 5)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_1", PlayerPrefs.GetInt("Tasks3_1") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks3_1") == 5)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(500, 4);
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks3_2") < 5)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks3_2", PlayerPrefs.GetInt("Tasks3_2") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks3_2") == 5)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 8);
-                                        }
-                                    }
-                                }
-                                else if (whoShoot.GetComponent<PlayerController>().scene == 6 & whoShoot.name == "Player")
-                                {
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks4_8") < 1)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks4_8", PlayerPrefs.GetInt("Tasks4_8") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks4_8") == 1)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 8);
-                                            PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
-                                            PlayerPrefs.Save();
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks4_3") < 6)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks4_3", PlayerPrefs.GetInt("Tasks4_3") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks4_3") == 6)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 7);
-                                        }
-                                    }
-                                    if (name.Substring(0, 16) == "ExplosionGrenade"   && PlayerPrefs.GetInt("Tasks4_2") < 10)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks4_2", PlayerPrefs.GetInt("Tasks4_2") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks4_2") == 10)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 2);
-                                        }
-                                    }
-                                    if (  PlayerPrefs.GetInt("Tasks4_1") < 100)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks4_1", PlayerPrefs.GetInt("Tasks4_1") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks4_1") == 100)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 6);
-                                        }
-                                    }
-                                }
-                                else if (whoShoot.GetComponent<PlayerController>().scene == 7 & whoShoot.name == "Player")
-                                {
-                                    if (name.Substring(0, 15) == "ExplosionRocket" && PlayerPrefs.GetInt("Tasks5_6") < 50)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_6", PlayerPrefs.GetInt("Tasks5_6") + 1);
-                                        PlayerPrefs.Save();
-
-                                        if (PlayerPrefs.GetInt("Tasks5_6") == 50)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 5);
-                                        }
-                                    }
-
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks5_10") < 1)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_10", PlayerPrefs.GetInt("Tasks5_10") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_10") == 1)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(2500, 8);
-                                            PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
-                                            PlayerPrefs.Save();
-                                        }
-                                    }
-                                    if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks5_7") < 7)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_7", PlayerPrefs.GetInt("Tasks5_7") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_7") == 7)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 7);
-                                        }
-                                    }
-                                    if (PlayerPrefs.GetInt("Tasks5_2") < 200)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_2", PlayerPrefs.GetInt("Tasks5_2") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_2") == 200)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(2500, 2);
-                                        }
-                                    }
-                                    if (PlayerPrefs.GetInt("Tasks5_3") < 300)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_3", PlayerPrefs.GetInt("Tasks5_3") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_3") == 300)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(3000, 2);
-                                        }
-                                    }
-                                    if (PlayerPrefs.GetInt("Tasks5_11") < 400)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_11", PlayerPrefs.GetInt("Tasks5_11") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_11") == 400)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(4000, 2);
-                                        }
-                                    }
-                                    if (PlayerPrefs.GetInt("Tasks5_12") < 500)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_12", PlayerPrefs.GetInt("Tasks5_12") + 1);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_12") == 500)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(5000, 2);
-                                        }
-                                    }
-                                    // Unlike the others, this counter accumulates damage, not
-                                    // kills, so it can overshoot. Hence the >= test. Example:
-                                    // 99,980 + 50 = 100,030 pays the reward, and the < 100000
-                                    // guard then stops further updates.
-                                    if (PlayerPrefs.GetInt("Tasks5_4") < 100000)
-                                    {
-                                        PlayerPrefs.SetInt("Tasks5_4", PlayerPrefs.GetInt("Tasks5_4") + damage);
-                                        PlayerPrefs.Save();
-                                        if (PlayerPrefs.GetInt("Tasks5_4") >= 100000)
-                                        {
-                                            whoShoot.GetComponent<PlayerController>().MissionComplete(5000, 6);
-                                        }
-                                    }
-                                }
-
+                                CountKill(whoShoot, hit, name, damage);
                             }
                         }
                             // Life is reduced only after the kill test above has run.
@@ -880,6 +600,296 @@ public class Explosion : MonoBehaviour
         // Returns the object to the pool after 1.5 seconds. The next Spawn re-enables it, and
         // OnEnable then runs explosion() again.
         StartCoroutine("DeleteObject");
+    }
+
+    /// <summary>
+    /// A person killed by the hero, by a blast or by a bullet (Shooting.Fire): Kills, the scene's
+    /// kill missions and their rewards. name is the killer's own name, so the counts tied to a
+    /// blast's kind (ExplosionBarrel, ExplosionMine, ExplosionGrenade, ExplosionRocket) move only
+    /// for that blast; damage adds to the Tasks5_4 total.
+    /// </summary>
+    public static void CountKill(GameObject whoShoot, Collider hit, string name, int damage)
+    {
+        PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
+        PlayerPrefs.Save();
+        // Per-scene mission counters. The pattern is the same throughout:
+        // a counter rises only while below its goal, and MissionComplete
+        // fires on the exact step that reaches the goal. The reward is
+        // therefore paid once, and later kills leave the counter alone.
+        if (whoShoot.GetComponent<PlayerController>().scene == 3 & whoShoot.name == "Player")
+        {
+            if (PlayerPrefs.GetInt("Tasks1_4") < 20)
+            {
+                PlayerPrefs.SetInt("Tasks1_4", PlayerPrefs.GetInt("Tasks1_4") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks1_4") == 20)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(500, 7);
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks1_6") < 1)
+            {
+                PlayerPrefs.SetInt("Tasks1_6", PlayerPrefs.GetInt("Tasks1_6") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks1_6") == 1)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 9);
+                    // The boss flag key is "Boss" plus scene minus 2.
+                    // Scene 3 writes Boss1 = 2, scene 7 writes Boss5 = 2.
+                    PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
+                    PlayerPrefs.Save();
+                }
+            }
+        }
+        else if (whoShoot.GetComponent<PlayerController>().scene == 4 & whoShoot.name == "Player")
+        {
+
+            if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks2_8") < 1)
+            {
+                PlayerPrefs.SetInt("Tasks2_8", PlayerPrefs.GetInt("Tasks2_8") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks2_8") == 1)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 8);
+                    PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
+                    PlayerPrefs.Save();
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Bomb" && PlayerPrefs.GetInt("Tasks2_1") < 3)
+            {
+                PlayerPrefs.SetInt("Tasks2_1", PlayerPrefs.GetInt("Tasks2_1") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks2_1") == 3)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(500, 2);
+                }
+            }
+            // Here name is the killer's own object name. A blast's prefix
+            // (ExplosionBarrel, ExplosionMine, ExplosionGrenade,
+            // ExplosionRocket) decides which weapon-specific mission
+            // advances; a gun's name advances none.
+            if (name.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks2_5") < 3)
+            {
+                PlayerPrefs.SetInt("Tasks2_5", PlayerPrefs.GetInt("Tasks2_5") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks2_5") == 3)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(500, 3);
+                }
+            }
+            // Counts every kill by this explosion in the scene, whatever
+            // the enemy kind.
+            if (PlayerPrefs.GetInt("Tasks2_3") < 30)
+            {
+                PlayerPrefs.SetInt("Tasks2_3", PlayerPrefs.GetInt("Tasks2_3") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks2_3") == 30)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 6);
+
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks2_2") < 4)
+            {
+                PlayerPrefs.SetInt("Tasks2_2", PlayerPrefs.GetInt("Tasks2_2") + 1);
+
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks2_2") == 4)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 7);
+                }
+            }
+        }
+        else if (whoShoot.GetComponent<PlayerController>().scene == 5 & whoShoot.name == "Player")
+        {
+            if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks3_8") < 1)
+            {
+                PlayerPrefs.SetInt("Tasks3_8", PlayerPrefs.GetInt("Tasks3_8") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks3_8") == 1)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 9);
+                    PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
+                    PlayerPrefs.Save();
+                }
+            }
+            if (name.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks3_9") < 5)
+            {
+                PlayerPrefs.SetInt("Tasks3_9", PlayerPrefs.GetInt("Tasks3_9") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks3_9") == 5)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 5);
+                }
+            }
+            if (name.StartsWith("ExplosionMine") && PlayerPrefs.GetInt("Tasks3_6") < 5)
+            {
+                PlayerPrefs.SetInt("Tasks3_6", PlayerPrefs.GetInt("Tasks3_6") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks3_6") == 5)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(500, 2);
+                }
+            }
+            if (PlayerPrefs.GetInt("Tasks3_5") < 50)
+            {
+                PlayerPrefs.SetInt("Tasks3_5", PlayerPrefs.GetInt("Tasks3_5") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks3_5") == 50)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 7);
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Bomb" && PlayerPrefs.GetInt("Tasks3_1") < 5)
+            {
+                PlayerPrefs.SetInt("Tasks3_1", PlayerPrefs.GetInt("Tasks3_1") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks3_1") == 5)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(500, 4);
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks3_2") < 5)
+            {
+                PlayerPrefs.SetInt("Tasks3_2", PlayerPrefs.GetInt("Tasks3_2") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks3_2") == 5)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 8);
+                }
+            }
+        }
+        else if (whoShoot.GetComponent<PlayerController>().scene == 6 & whoShoot.name == "Player")
+        {
+            if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks4_8") < 1)
+            {
+                PlayerPrefs.SetInt("Tasks4_8", PlayerPrefs.GetInt("Tasks4_8") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks4_8") == 1)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 8);
+                    PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
+                    PlayerPrefs.Save();
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks4_3") < 6)
+            {
+                PlayerPrefs.SetInt("Tasks4_3", PlayerPrefs.GetInt("Tasks4_3") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks4_3") == 6)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 7);
+                }
+            }
+            if (name.StartsWith("ExplosionGrenade")   && PlayerPrefs.GetInt("Tasks4_2") < 10)
+            {
+                PlayerPrefs.SetInt("Tasks4_2", PlayerPrefs.GetInt("Tasks4_2") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks4_2") == 10)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 2);
+                }
+            }
+            if (  PlayerPrefs.GetInt("Tasks4_1") < 100)
+            {
+                PlayerPrefs.SetInt("Tasks4_1", PlayerPrefs.GetInt("Tasks4_1") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks4_1") == 100)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 6);
+                }
+            }
+        }
+        else if (whoShoot.GetComponent<PlayerController>().scene == 7 & whoShoot.name == "Player")
+        {
+            if (name.StartsWith("ExplosionRocket") && PlayerPrefs.GetInt("Tasks5_6") < 50)
+            {
+                PlayerPrefs.SetInt("Tasks5_6", PlayerPrefs.GetInt("Tasks5_6") + 1);
+                PlayerPrefs.Save();
+
+                if (PlayerPrefs.GetInt("Tasks5_6") == 50)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 5);
+                }
+            }
+
+            if (hit.transform.parent.name.Substring(0, 4) == "Boss" && PlayerPrefs.GetInt("Tasks5_10") < 1)
+            {
+                PlayerPrefs.SetInt("Tasks5_10", PlayerPrefs.GetInt("Tasks5_10") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_10") == 1)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(2500, 8);
+                    PlayerPrefs.SetInt("Boss" + (whoShoot.GetComponent<PlayerController>().scene - 2), 2);
+                    PlayerPrefs.Save();
+                }
+            }
+            if (hit.transform.parent.name.Substring(0, 4) == "Wild" && PlayerPrefs.GetInt("Tasks5_7") < 7)
+            {
+                PlayerPrefs.SetInt("Tasks5_7", PlayerPrefs.GetInt("Tasks5_7") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_7") == 7)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(2000, 7);
+                }
+            }
+            if (PlayerPrefs.GetInt("Tasks5_2") < 200)
+            {
+                PlayerPrefs.SetInt("Tasks5_2", PlayerPrefs.GetInt("Tasks5_2") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_2") == 200)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(2500, 2);
+                }
+            }
+            if (PlayerPrefs.GetInt("Tasks5_3") < 300)
+            {
+                PlayerPrefs.SetInt("Tasks5_3", PlayerPrefs.GetInt("Tasks5_3") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_3") == 300)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(3000, 2);
+                }
+            }
+            if (PlayerPrefs.GetInt("Tasks5_11") < 400)
+            {
+                PlayerPrefs.SetInt("Tasks5_11", PlayerPrefs.GetInt("Tasks5_11") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_11") == 400)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(4000, 2);
+                }
+            }
+            if (PlayerPrefs.GetInt("Tasks5_12") < 500)
+            {
+                PlayerPrefs.SetInt("Tasks5_12", PlayerPrefs.GetInt("Tasks5_12") + 1);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_12") == 500)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(5000, 2);
+                }
+            }
+            // Unlike the others, this counter accumulates damage, not
+            // kills, so it can overshoot. Hence the >= test. Example:
+            // 99,980 + 50 = 100,030 pays the reward, and the < 100000
+            // guard then stops further updates.
+            if (PlayerPrefs.GetInt("Tasks5_4") < 100000)
+            {
+                PlayerPrefs.SetInt("Tasks5_4", PlayerPrefs.GetInt("Tasks5_4") + damage);
+                PlayerPrefs.Save();
+                if (PlayerPrefs.GetInt("Tasks5_4") >= 100000)
+                {
+                    whoShoot.GetComponent<PlayerController>().MissionComplete(5000, 6);
+                }
+            }
+        }
     }
     IEnumerator DeleteObject()
     {

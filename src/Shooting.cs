@@ -5,7 +5,7 @@ using UnityEngine;
 /// One weapon's gun, on a child of the hero or of a person. While its owner's isWeaponShoot is on
 /// it fires every timeBetweenBullets: one round from the magazine (curAmmo), the muzzle effect and
 /// its sound, and a ray ahead that damages the first person, Health or hero it hits; a person hit
-/// turns on the shooter. A launcher
+/// turns on the shooter, and one the hero kills counts as a blast kill does. A launcher
 /// (rocket set) fires a rocket instead. An empty magazine is refilled from the reserve (allAmmo)
 /// by the Reload coroutine.
 /// </summary>
@@ -88,6 +88,10 @@ public class Shooting : MonoBehaviour
                 person.life -= hurt;
                 if (person.life <= 0)
                 {
+                    if (owner.name == "Player")
+                    {
+                        Explosion.CountKill(owner, shootHit.collider, name, (int)hurt);
+                    }
                     person.Die();
                 }
             }

@@ -201,6 +201,57 @@ public class ProgressTests : GameTest
         Assert.Equal("Mission 8 complete", Toast());
     }
 
+    /// <summary>The hero's pistol fires one shot at the person, who stands in front of him with that shot's life left.</summary>
+    static void ShootDead(LevelScene level, BasePersonController person)
+    {
+        person.transform.position = new Vector3(0, 0.5f, 6);
+        person.life = 10;
+        level.Player.StartShoot();
+        Host.Run(0.2f);
+        level.Player.EndShoot();
+        Assert.True(person.onFloar);
+    }
+
+    static BasePersonController Spawn(GameObject prefab) => UnityEngine.Object.Instantiate(prefab).GetComponent<BasePersonController>();
+
+    [Fact]
+    public void J34_BossShotDeadByTheHerosGunIsSavedAndPaidOnce()
+    {
+        PlayerPrefs.SetFloat("WeaponStore", 1f);
+        PlayerPrefs.SetInt("Money", 1000);
+        PlayerPrefs.SetInt("Boss4", 1);
+        var level = Level(6);
+        ShootDead(level, Spawn(level.Level.boss));
+        Assert.Equal((2, 1, 1), (PlayerPrefs.GetInt("Boss4"), PlayerPrefs.GetInt("Tasks4_8"), PlayerPrefs.GetInt("Kills")));
+        Host.Run(1.1f);
+        Assert.Equal(2500, PlayerPrefs.GetInt("Money"));
+        Assert.Equal("Mission 8 complete", Toast());
+        ShootDead(level, Spawn(level.Level.boss));
+        Host.Run(1.1f);
+        Assert.Equal(2500, PlayerPrefs.GetInt("Money"));
+    }
+
+    [Fact]
+    public void J33_AShopperTheHeroShootsDeadCountsButNotAsABarrelKillAndOthersKillsCountNothing()
+    {
+        PlayerPrefs.SetFloat("WeaponStore", 1f);
+        PlayerPrefs.SetInt("Tasks2_5", 2);
+        var level = Level(4);
+        ShootDead(level, Spawn(level.Level.newCharacter[0]));
+        Assert.Equal((1, 1, 2), (PlayerPrefs.GetInt("Kills"), PlayerPrefs.GetInt("Tasks2_3"), PlayerPrefs.GetInt("Tasks2_5")));
+
+        var victim = Spawn(level.Level.newCharacter[0]);
+        victim.transform.position = new Vector3(10, 0.5f, 0);
+        victim.life = 10;
+        var shooter = Spawn(level.Level.newCharacter[0]);
+        shooter.transform.position = new Vector3(10, 0.5f, 5);
+        shooter.transform.GetChild(2).gameObject.SetActive(true);
+        shooter.setTarget(victim.gameObject);
+        Host.Run(0.5f);
+        Assert.True(victim.onFloar);
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("Kills"), PlayerPrefs.GetInt("Tasks2_3")));
+    }
+
     [Fact]
     public void J34_BossComesWithTheNextShopAgainUntilKilled()
     {
