@@ -260,7 +260,7 @@ public class ShoppingTests : GameTest
     [Fact]
     public void J22_CartListShowsPricesAndPutsAnItemBack()
     {
-        LoadShop(300);
+        LoadShop(300, 3, s => s.Level.Teapot.transform.rotation = Quaternion.Euler(0, 90, 0));
         TakeCart();
         Put(On(Shop.spawnTV[0]));
         var kettle = Put(On(Shop.spawnTeapot[0]));
@@ -280,6 +280,7 @@ public class ShoppingTests : GameTest
         Assert.Equal(0f, kettle.transform.position.y, 3);
         Assert.Equal(-5f, kettle.transform.position.z, 3);
         Assert.Equal("Box", kettle.tag);
+        Assert.Equal(Quaternion.Euler(0, 90, 0), kettle.transform.rotation);
         Assert.True(kettle.GetComponent<BoxCollider>().enabled);
         Assert.True(kettle.GetComponent<NavMeshObstacle>().enabled);
         Assert.Equal(7, Mass.maxMass);
