@@ -516,13 +516,16 @@ public class ShoppingTests : GameTest
             s.Player.arrow.isCart = true;
             s.Player.arrow.cart = cart;
             s.Player.arrow.box = box;
+            s.Player.arrow.cass = till;
         });
         var arrow = Player.arrow;
+        bool Over(GameObject g) => arrow.transform.position.x == g.transform.position.x && arrow.transform.position.z == g.transform.position.z;
+        Assert.True(Over(cart));
         Assert.True(cart.GetComponent<ForCart>().aura.GetComponent<ParticleSystem>().isPlaying);
 
         TakeCart();
         Assert.False(arrow.isCart);
-        Assert.True(arrow.isBox);
+        Assert.True(arrow.isBox && Over(box));
         Assert.True(box.transform.GetChild(1).GetComponent<ParticleSystem>().isPlaying);
         Assert.False(cart.GetComponent<ForCart>().aura.GetComponent<ParticleSystem>().isPlaying);
 
@@ -530,6 +533,8 @@ public class ShoppingTests : GameTest
         Assert.False(arrow.isBox);
         Assert.True(arrow.isCass);
         Assert.False(box.transform.GetChild(1).gameObject.activeSelf);
+        Host.Step();
+        Assert.True(Over(till));
 
         MoveTo(till.transform.position);
         Assert.Equal(700, PlayerPrefs.GetInt("Money"));
