@@ -392,10 +392,11 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 	}
 
 	/// <summary>
-	/// Prices the bundle BuyEmergency grants: the _2 offers while panel child 0 shows, the plain
-	/// ones otherwise. Each health and grenade offer costs the number on its child 0, and nothing
-	/// once its cap marker (child 3) shows. The sum is saved as EmergencyMoney, which BuyEmergency
-	/// charges, and shown on the popup's last child, the paid button.
+	/// Prices the bundle BuyEmergency grants: the _2 offers and the ammo offer shown (its child 3)
+	/// while panel child 0 shows, the plain ones otherwise. Each health and grenade offer costs the
+	/// number on its child 0, and nothing once its cap marker (child 3) shows. The sum is saved as
+	/// EmergencyMoney, which BuyEmergency charges, and shown on the popup's last child, the paid
+	/// button, which can be pressed only while Money covers it and is dimmed otherwise.
 	/// </summary>
 	void ChangePrice()
 	{
@@ -411,8 +412,16 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 				}
 			}
 		}
+		if (panel.GetChild(0).gameObject.activeSelf)
+		{
+			price += int.Parse(emergencyWeapon_2[emergencyWeapon_2[0].activeSelf ? 0 : 1].transform.GetChild(3).GetComponent<Text>().text);
+		}
 		PlayerPrefs.SetInt("EmergencyMoney", price);
 		PlayerPrefs.Save();
-		panel.GetChild(panel.childCount - 1).GetComponentInChildren<Text>().text = price.ToString();
+		Transform paid = panel.GetChild(panel.childCount - 1);
+		paid.GetComponentInChildren<Text>().text = price.ToString();
+		Color valueColor = paid.GetChild(1).GetChild(0).GetComponent<Image>().color;
+		paid.GetChild(1).GetComponent<Button>().interactable = PlayerPrefs.GetInt("Money") >= price;
+		paid.GetChild(1).GetChild(0).GetComponent<Image>().color = new Color(valueColor.r, valueColor.g, valueColor.b, PlayerPrefs.GetInt("Money") >= price ? 1 : 0.5f);
 	}
 }

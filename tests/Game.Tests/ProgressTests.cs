@@ -366,6 +366,7 @@ public class ProgressTests : GameTest
         Assert.Equal("x2", Label(level, "Grenade_0/Count"));
         Assert.True(level["EmergencyPart1Button"].GetComponent<Button>().interactable);
         Assert.Equal("100", Label(level, "EmergencyPrice"));
+        Assert.True(level["EmergencyPart2Button"].GetComponent<Button>().interactable);
 
         level.Player.EmergencyMoreHealth();
         Assert.True(level["Health_1"].activeSelf && !level["Health_0"].activeSelf);
@@ -399,7 +400,11 @@ public class ProgressTests : GameTest
         Host.Run(1);
         Assert.False(popup.activeSelf);
 
+        // 40 does not cover the price of 50: the paid button is dimmed and cannot be pressed.
+        PlayerPrefs.SetInt("Money", 40);
         level.Player.ShowingEmergency();
+        Assert.False(level["EmergencyPart2Button"].GetComponent<Button>().interactable);
+        Assert.Equal(0.5f, level["EmergencyPart2ButtonImage"].GetComponent<Image>().color.a);
         Host.Run(1);
         level.Player.CloseEmergency();
         Host.Run(1);
@@ -418,10 +423,10 @@ public class ProgressTests : GameTest
         Assert.Equal("x0", Label(level, "Health_2_0/Count"));
         Assert.True(level["Health_2_0/Cap"].activeSelf);
         Assert.Equal("x60", Label(level, "Weapon_2_0/Offer"));
-        Assert.Equal("50", Label(level, "EmergencyPrice"));
+        Assert.Equal("150", Label(level, "EmergencyPrice"));
         // The steppers move the one-weapon panel's offers; this panel's bundle and price stay.
         level.Player.EmergencyMoreHealth();
-        Assert.Equal("50", Label(level, "EmergencyPrice"));
+        Assert.Equal("150", Label(level, "EmergencyPrice"));
 
         int ammo = level.Player.transform.GetChild(1).GetComponent<Shooting>().allAmmo;
         level.Player.BuyEmergency();
@@ -429,7 +434,7 @@ public class ProgressTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("Health_big"));
         Assert.Equal(2, PlayerPrefs.GetInt("GrenadeFire"));
         Assert.Equal(ammo + 60, level.Player.transform.GetChild(1).GetComponent<Shooting>().allAmmo);
-        Assert.Equal(450, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(350, PlayerPrefs.GetInt("Money"));
     }
 
     /// <summary>A hit takes the hero's health below 0 (regeneration still adds 0.5 after death); the lose screen shows a second later.</summary>
