@@ -145,10 +145,10 @@ public class FightTests : GameTest
     public void J16_LoadoutComesWithItsSavedAmmoAndSavesItBack()
     {
         PlayerPrefs.SetFloat("WeaponStore", 1.5f);
-        PlayerPrefs.SetString("firstWeapon", "Uzi_revers");
-        PlayerPrefs.SetString("secondWeapon", "Desert_reverse");
-        PlayerPrefs.SetInt("firstWeaponBulletsCount", 100);
-        PlayerPrefs.SetInt("secondWeaponBulletsCount", 20);
+        PlayerPrefs.SetString("firstWeapon", "Desert_revers");
+        PlayerPrefs.SetString("secondWeapon", "Uzi_revers");
+        PlayerPrefs.SetInt("firstWeaponBulletsCount", 20);
+        PlayerPrefs.SetInt("secondWeaponBulletsCount", 100);
         var level = Level(3);
         var player = level.Player;
         Assert.Equal(new[] { "Pistol", "Desert", "Uzi" }, player.weapons.Select(w => w.name));
@@ -167,9 +167,9 @@ public class FightTests : GameTest
         int left = 100 - (45 - Gun(level, 2).curAmmo);
         player.PrevWeapon();
         Assert.Equal(left, PlayerPrefs.GetInt("ammo_Uzi"));
-        Assert.Equal(left, PlayerPrefs.GetInt("firstWeaponBulletsCount"));
+        Assert.Equal(left, PlayerPrefs.GetInt("secondWeaponBulletsCount"));
         Assert.Equal(20, PlayerPrefs.GetInt("ammo_Desert"));
-        Assert.Equal(20, PlayerPrefs.GetInt("secondWeaponBulletsCount"));
+        Assert.Equal(20, PlayerPrefs.GetInt("firstWeaponBulletsCount"));
     }
 
     // ---- J17 -------------------------------------------------------------------------------
