@@ -348,6 +348,8 @@ public class LevelScene
         player.audioForLevel = audioPrefab;
         player.tasks_boss = this["tasks_boss"];
         player.tasks_wild = this["tasks_wild"];
+        player.tasks_boss.SetActive(false);
+        player.tasks_wild.SetActive(false);
         player.scrollItemsShop = Make("ScrollItemsShop", this["ItemsShop"], typeof(RectTransform));
         player.scroll = Make("Scroll", this["ShopingList"], typeof(RectTransform));
         player.itemForSaleWhichSaling = ShopRow("ItemRow", true);
