@@ -18,7 +18,7 @@ public class ForBox : MonoBehaviour
     public float pers70;
     public Quaternion rot;
 
-    void Awake()
+    void OnEnable()
     {
         rot = transform.rotation;
     }
