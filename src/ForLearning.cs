@@ -16,17 +16,10 @@ public class ForLearning : MonoBehaviour
 
     void Update()
     {
-        if (isCart)
+        GameObject over = isCart ? cart : isBox ? box : isCass ? cass : null;
+        if (over)
         {
-            transform.position = new Vector3(cart.transform.position.x, transform.position.y, cart.transform.position.z);
-        }
-        else if (isBox)
-        {
-            transform.position = new Vector3(box.transform.position.x, transform.position.y, box.transform.position.z);
-        }
-        else if (isCass)
-        {
-            transform.position = new Vector3(cass.transform.position.x, transform.position.y, cass.transform.position.z);
+            transform.position = new Vector3(over.transform.position.x, transform.position.y, over.transform.position.z);
         }
     }
 }
