@@ -597,7 +597,9 @@ public partial class ForMainMenu : MonoBehaviour, IRewardedVideoAdListener
 
     public void SetDifficultyMore()
     {
-        for(int i=0; i < diff.Count; i++)
+        // The last entry has no harder one after it, so it is not looked at and a press there
+        // changes nothing.
+        for(int i=0; i < diff.Count - 1; i++)
         {
             if(diff[i].activeSelf)
             {
@@ -625,7 +627,8 @@ public partial class ForMainMenu : MonoBehaviour, IRewardedVideoAdListener
 
     public void SetDifficultyLess()
     {
-        for (int i = 0; i < diff.Count; i++)
+        // The first entry has no easier one before it, so the loop starts after it.
+        for (int i = 1; i < diff.Count; i++)
         {
             if (diff[i].activeSelf)
             {

@@ -277,6 +277,8 @@ public class MapTests : GameTest
         Build();
         menu.SetDifficultyMore();
         menu.SetDifficultyMore();
+        // At hard, and below at easy, a further press keeps the level shown.
+        menu.SetDifficultyMore();
         Assert.Equal("hard", PlayerPrefs.GetString("Difficulty_str"));
         Assert.Equal(1.2, PlayerPrefs.GetFloat("Difficulty"), 5);
         Assert.Equal(new[] { false, false, true }, Active(menu.diff));
@@ -286,6 +288,8 @@ public class MapTests : GameTest
         menu.SetDifficultyLess();
         Assert.Equal("easy", PlayerPrefs.GetString("Difficulty_str"));
         Assert.Equal(0.8, PlayerPrefs.GetFloat("Difficulty"), 5);
+        menu.SetDifficultyLess();
+        Assert.Equal("easy", PlayerPrefs.GetString("Difficulty_str"));
         Assert.Equal(new[] { true, false, false }, Active(menu.diff));
     }
 
