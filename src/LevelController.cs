@@ -250,11 +250,13 @@ public class LevelController : MonoBehaviour
 			int p = UnityEngine.Random.Range (0, cartSpawn.Count);
 			GameObject cart3 = GameObjectPool.Spawn (bigCart, cartSpawn [p].transform.position, Quaternion.Euler(270f,UnityEngine.Random.Range (0f, 360f), 0f)) as GameObject;
 
-			for (int i = 0; i < pointsCassList.Count; i++) {
+			// Walked from the end, so dropping a point shifts none that is still to be rolled.
+			for (int i = pointsCassList.Count - 1; i >= 0; i--) {
 				// Range(0, 100) gives 0 to 99. Rolls above 50 (49 of 100 values) deactivate the
-				// point and drop it from the list. The other points are counted in k.
+				// point and drop it from the list, unless it is the last one left, so the level
+				// keeps a checkout. The other points are counted in k.
 				int j = UnityEngine.Random.Range (0, 100);
-				if (j > 50) {
+				if (j > 50 & pointsCassList.Count > 1) {
 					pointsCassList [i].SetActive (false);
 					pointsCassList.Remove (pointsCassList [i].gameObject);
 				}else

@@ -75,6 +75,19 @@ public class LevelBootTests : GameTest
     }
 
     [Fact]
+    public void J10_EachCheckoutPointIsRolledAndOneAlwaysStays()
+    {
+        PlayerPrefs.SetString("FirstGame", "no");
+        // With seed 1 both checkout rolls come out above 50: the first one drops Cass1, and
+        // Cass0, the last one left, stays.
+        var level = LevelScene.Load(3, scene => Random.InitState(1));
+        Host.Step(2);
+        Assert.Equal(new[] { "Cass0" }, level.Level.pointsCassList.Select(c => c.name));
+        Assert.True(level["Cass0"].activeSelf);
+        Assert.False(level["Cass1"].activeSelf);
+    }
+
+    [Fact]
     public void J14_LeftJoystickWalksTheHero()
     {
         var level = LevelScene.Load(3);
