@@ -887,7 +887,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             secondWeapon = 11;
         }
         if (PlayerPrefs.GetString("secondWeapon") == "Desert" ||
-           PlayerPrefs.GetString("secondWeapon") == "Desert_reverse")
+           PlayerPrefs.GetString("secondWeapon") == "Desert_revers")
         {
             secondWeapon = 2;
         }
@@ -902,7 +902,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             secondWeapon = 3;
         }
         if (PlayerPrefs.GetString("secondWeapon") == "Two" ||
-           PlayerPrefs.GetString("secondWeapon") == "Two_revers")
+           PlayerPrefs.GetString("secondWeapon") == "Two_reverse")
         {
             secondWeapon = 12;
         }

@@ -37,8 +37,8 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         for (int i = 0; i < allWeapons.Count; i++)
         {
             // Slot 0 is the default weapon and is always equipped. Slot 12 is equipped only when
-            // either shop choice is "Two".
-            if (i == 0 || (i == 12 && (PlayerPrefs.GetString("firstWeapon")=="Two" || PlayerPrefs.GetString("secondWeapon") == "Two")))
+            // either shop choice is "Two", in either spelling Start maps to 12.
+            if (i == 0 || (i == 12 && (firstWeapon == 12 || secondWeapon == 12)))
             {
                 weapons.Add(allWeapons[i]);
 
@@ -158,7 +158,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             // This runs after the branches above in the same pass, so slot 12 always ends with a
             // fixed magazine of 30 and a reserve of 970. Any scaling or saved count applied
             // earlier to it is overwritten.
-            if (i == 12 && (PlayerPrefs.GetString("firstWeapon") == "Two" || PlayerPrefs.GetString("secondWeapon") == "Two"))
+            if (i == 12 && (firstWeapon == 12 || secondWeapon == 12))
             {
                 transform.GetChild(i).GetComponent<Shooting>().ammoInWeapon = 30;
                 transform.GetChild(i).GetComponent<Shooting>().allAmmo = 1000 - transform.GetChild(i).GetComponent<Shooting>().ammoInWeapon;
@@ -519,7 +519,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                 {
                     PlayerPrefs.SetInt("firstWeaponBulletsCount", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
                 }
-                else if (PlayerPrefs.GetString("secondWeapon") == "Desert" || PlayerPrefs.GetString("secondWeapon") == "Desert_reverse")
+                else if (PlayerPrefs.GetString("secondWeapon") == "Desert" || PlayerPrefs.GetString("secondWeapon") == "Desert_revers")
                 {
                     PlayerPrefs.SetInt("secondWeaponBulletsCount", transform.GetChild(i).GetComponent<Shooting>().allAmmo + transform.GetChild(i).GetComponent<Shooting>().curAmmo);
                 }

@@ -172,6 +172,29 @@ public class FightTests : GameTest
         Assert.Equal(20, PlayerPrefs.GetInt("firstWeaponBulletsCount"));
     }
 
+    [Fact]
+    public void J16_EitherSlotTakesTheReversedIconNames()
+    {
+        PlayerPrefs.SetFloat("WeaponStore", 1);
+        PlayerPrefs.SetString("firstWeapon", "Uzi_revers");
+        PlayerPrefs.SetString("secondWeapon", "Desert_revers");
+        PlayerPrefs.SetInt("firstWeaponBulletsCount", 100);
+        PlayerPrefs.SetInt("secondWeaponBulletsCount", 20);
+        var player = Level(3).Player;
+        Assert.Equal(new[] { "Pistol", "Desert", "Uzi" }, player.weapons.Select(w => w.name));
+        PlayerPrefs.SetInt("firstWeaponBulletsCount", 0);
+        PlayerPrefs.SetInt("secondWeaponBulletsCount", 0);
+        player.PrevWeapon();
+        Assert.Equal((100, 20), (PlayerPrefs.GetInt("firstWeaponBulletsCount"), PlayerPrefs.GetInt("secondWeaponBulletsCount")));
+
+        // The twin pistols in the second slot come with their fixed magazine.
+        PlayerPrefs.SetString("firstWeapon", "M16");
+        PlayerPrefs.SetString("secondWeapon", "Two_reverse");
+        var level = Level(3);
+        Assert.Equal(new[] { "Pistol", "M16", "Two" }, level.Player.weapons.Select(w => w.name));
+        Assert.Equal((30, 970), (Gun(level, 2).curAmmo, Gun(level, 2).allAmmo));
+    }
+
     // ---- J17 -------------------------------------------------------------------------------
 
     [Fact]

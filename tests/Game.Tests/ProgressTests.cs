@@ -86,13 +86,13 @@ public class ProgressTests : GameTest
     {
         Hire(1, 1, "Weapon0");
         Hire(3, 50, "Thompson");
-        Hire(4, 50, "Thompson");
+        Hire(4, 50, "Uzi");
         Hire(5, 50, "Uzi");
         PlayerPrefs.SetInt("Tasks4_4", 2);
         var level = Level(6);
         Assert.Equal(new[] { "Security3(Clone)", "Security4(Clone)", "Security5(Clone)" }, level.Player.securitys.Select(g => g.name));
-        // Partial progress from an earlier visit is wiped; guards 3 and 4 carry a Thompson, 5 does not.
-        Assert.Equal(2, PlayerPrefs.GetInt("Tasks4_4"));
+        // Partial progress from an earlier visit is wiped; guard 3 carries a Thompson, 4 and 5 do not.
+        Assert.Equal(1, PlayerPrefs.GetInt("Tasks4_4"));
         Assert.Equal(0, PlayerPrefs.GetInt("Tasks4_4_1"));
         level.Player.RestoreSecurityHealth();
         Assert.Equal(1, PlayerPrefs.GetInt("BackgroundBuyRecruit_1hp"));
