@@ -31,6 +31,8 @@ public class GetPoints : MonoBehaviour {
 
 	public void SetupItem()
 	{
+		// Cleared first, so a call that places nothing leaves no earlier item to discount.
+		itemNew = null;
 		if (name == "fridge_m")
 		{
 			for (int i = 0; i < levelContr.spawnRefr.Count; i++)
@@ -292,12 +294,15 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel30()
 	{
-		// The wait comes before SetupItem, so the item spawned is chosen by whatever `name` holds
-		// when the wait ends. A later call to setNewItemsOnLevel in the meantime changes it.
+		// The kind is kept from the call that started this routine and handed back to SetupItem
+		// after the wait, so restocks started in the meantime for other items do not change it.
+		string itemName = name;
 		yield return new WaitForSeconds(Random.Range(0, 30));
+		name = itemName;
 		// SetupItem fills only the first spawn point still flagged empty. When every point is
-		// taken, it spawns nothing and itemNew keeps the object it held before.
+		// taken, it spawns nothing, and there is no item to discount.
 		SetupItem();
+		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-30", typeof(Sprite)) as Sprite;
 		itemNew.GetComponent<ForBox>().saleOff = 30;
 		itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.yellow;
@@ -311,8 +316,11 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel50()
 	{
+		string itemName = name;
 		yield return new WaitForSeconds(Random.Range(15, 30));
+		name = itemName;
 		SetupItem();
+		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-50", typeof(Sprite)) as Sprite;
 		itemNew.GetComponent<ForBox>().saleOff = 50;
 		itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = new Color(1, 0.56f, 0, 1);
@@ -324,8 +332,11 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel70()
 	{
+		string itemName = name;
 		yield return new WaitForSeconds(Random.Range(30, 60));
+		name = itemName;
 		SetupItem();
+		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
 		itemNew.GetComponent<ForBox>().saleOff = 70;
 		itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -334,8 +345,11 @@ public class GetPoints : MonoBehaviour {
 
 	IEnumerator setNewItemsOnLevel70MultiCooc()
 	{
+		string itemName = name;
 		yield return new WaitForSeconds(Random.Range(30, 60));
+		name = itemName;
 		SetupItem();
+		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
 		itemNew.GetComponent<ForBox>().saleOff = 70;
 		itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -347,8 +361,11 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel70Tablet()
 	{
+		string itemName = name;
 		yield return new WaitForSeconds(Random.Range(90, 120));
+		name = itemName;
 		SetupItem();
+		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
 		itemNew.GetComponent<ForBox>().saleOff = 70;
 		itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -357,7 +374,7 @@ public class GetPoints : MonoBehaviour {
 
 	/// <summary>
 	/// Rolls which discount the restocked copy of `item` gets. `name` is set here from the box
-	/// image and read later by SetupItem inside the coroutine.
+	/// image; the coroutine keeps it and gives it to SetupItem when its wait ends.
 	/// </summary>
 	public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
 	{

@@ -309,10 +309,15 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     /// </summary>
     IEnumerator setNewItemsOnLevel30()
     {
+        // The kind set by setNewItemsOnLevel is kept over the wait, so a purchase of another kind
+        // in the meantime does not change what is restocked.
+        string itemName = name;
         // The int overload gives a whole-second wait from 0 to 29.
         yield return new WaitForSeconds(Random.Range(0, 30));
-        // The lines below act on itemNew as it stands after SetupItem.
+        name = itemName;
+        // The lines below act on the item SetupItem placed; with every spot taken there is none.
         SetupItem();
+        if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-30", typeof(Sprite)) as Sprite;
         itemNew.GetComponent<ForBox>().saleOff = 30;
         itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.yellow;
@@ -321,9 +326,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel50()
     {
+        string itemName = name;
         // The wait is from 15 to 29 whole seconds.
         yield return new WaitForSeconds(Random.Range(15, 30));
+        name = itemName;
         SetupItem();
+        if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-50", typeof(Sprite)) as Sprite;
         itemNew.GetComponent<ForBox>().saleOff = 50;
         itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = new Color(1, 0.56f, 0, 1);
@@ -332,9 +340,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70()
     {
+        string itemName = name;
         // The wait is from 45 to 99 whole seconds.
         yield return new WaitForSeconds(Random.Range(45, 100));
+        name = itemName;
         SetupItem();
+        if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
         itemNew.GetComponent<ForBox>().saleOff = 70;
         itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -343,9 +354,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70MultiCooc()
     {
+        string itemName = name;
         // The wait is from 30 to 59 whole seconds.
         yield return new WaitForSeconds(Random.Range(30, 60));
+        name = itemName;
         SetupItem();
+        if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
         itemNew.GetComponent<ForBox>().saleOff = 70;
         itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -354,9 +368,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70Tablet()
     {
+        string itemName = name;
         // The wait is from 90 to 119 whole seconds.
         yield return new WaitForSeconds(Random.Range(90, 120));
+        name = itemName;
         SetupItem();
+        if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
         itemNew.GetComponent<ForBox>().saleOff = 70;
         itemNew.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = Color.red;
@@ -392,7 +409,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             {
                 if (name == "multicooker_m")
                 {
-                    StartCoroutine("setNewItemsOnLevel70");
+                    StartCoroutine("setNewItemsOnLevel70MultiCooc");
                 }
                 else if (name == "tablet_m")
                 {
@@ -400,7 +417,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                 }
                 else
                 {
-                    StartCoroutine("setNewItemsOnLevel70MultiCooc");
+                    StartCoroutine("setNewItemsOnLevel70");
                 }
             }
         }

@@ -8,12 +8,13 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
 
 	/// <summary>
 	/// Places one item of the kind given by this object's name at the first free spot in the
-	/// matching list. If no name matches or every spot is taken, nothing spawns and itemNew keeps
-	/// its previous value. All branches follow the same steps and differ only in the spot list,
+	/// matching list. If no name matches or every spot is taken, nothing spawns and itemNew is
+	/// left null. All branches follow the same steps and differ only in the spot list,
 	/// prefab and sell value.
 	/// </summary>
 	public void SetupItem()
 	{
+        itemNew = null;
         if (name == "fridge_m")
         {
             for (int i = 0; i < levelController.spawnRefr.Count; i++)

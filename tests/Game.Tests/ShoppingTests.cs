@@ -475,6 +475,34 @@ public class ShoppingTests : GameTest
     }
 
     [Fact]
+    public void J25_EachBoughtItemIsRestockedAsItsOwnKind()
+    {
+        LoadShop(1000, 4, s => s.Level.sellTV = 100);
+        TakeCart();
+        Put(On(Shop.spawnTV[0]));
+        Put(On(Shop.spawnTeapot[0]));
+        MoveTo(till.transform.position);
+        Host.Run(30);
+        Assert.StartsWith("tv_m", On(Shop.spawnTV[0]).name);
+        Assert.Equal(50, On(Shop.spawnTeapot[0]).GetComponent<ForBox>().saleOff);
+
+        // The till sells one row at a time: a TV, then the kettle; the other TV stays in the cart.
+        MoveTo(Vector3.zero);
+        Put(On(Shop.spawnTV[0]));
+        Put(On(Shop.spawnTeapot[0]));
+        Put(On(Shop.spawnTV[1]));
+        PlayerPrefs.SetInt("Money", 140);
+        MoveTo(till.transform.position);
+        Host.Step();
+        Player.GetOutBoxes(level["Row0"]);
+        Player.GetOutBoxes(level["Row0"]);
+        Assert.Equal(8, PlayerPrefs.GetInt("Money"));
+        Host.Run(30);
+        Assert.StartsWith("tv_m", On(Shop.spawnTV[0]).name);
+        Assert.StartsWith("kettle_m", On(Shop.spawnTeapot[0]).name);
+    }
+
+    [Fact]
     public void J12_PurchaseHistoryIsRebuiltAtLevelStart()
     {
         PlayerPrefs.SetInt("CountItems", 2);
