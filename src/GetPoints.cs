@@ -845,9 +845,10 @@ public class GetPoints : MonoBehaviour {
 					}
 				}
 				playerOn.ShowItems();
-				// countInCart is only refreshed when isCart is true. Otherwise the value from the
-				// previous checkout is added again.
+				// countInCart is only refreshed when isCart is true, so it is cleared once added and
+				// an entry without a cart adds nothing.
 				PlayerPrefs.SetInt("CountItems", PlayerPrefs.GetInt("CountItems") + countInCart);
+				countInCart = 0;
 				PlayerPrefs.Save();
 
 			}

@@ -340,6 +340,12 @@ public class ShoppingTests : GameTest
         Assert.Same(Player.itemsCount_sprite, level["ItemsCount"].GetComponent<Image>().sprite);
         Assert.Equal("Player", Player.tag);
         Assert.Equal("Cart", cart.tag);
+
+        // Coming back without the cart records nothing more.
+        Player.DropCart();
+        MoveTo(Vector3.zero);
+        MoveTo(till.transform.position);
+        Assert.Equal(3, PlayerPrefs.GetInt("CountItems"));
     }
 
     [Fact]
