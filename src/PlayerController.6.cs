@@ -423,7 +423,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 					pointLaser.transform.rotation = shootHit.transform.rotation;
 				}
 				else{
-					laser.SetPosition(1, shootRay.direction * 500f);
+					laser.SetPosition(1, shootRay.origin + shootRay.direction * 500f);
 				}
 			}
 			else{

@@ -333,6 +333,11 @@ public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.
                         }
                     }
                 }
+                // An item that found no free slot stays out, and its mass is given back.
+                if (item != null)
+                {
+                    cart.GetComponent<ForCartMass>().maxMass += item.GetComponent<ForBox>().massBox;
+                }
                 ShowItems();
             }
         }

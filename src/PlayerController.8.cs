@@ -418,8 +418,8 @@ public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.
                 {
                     buttonTakeItem.SetActive(true);
 
-                    // The sale texts are rewritten only when the sale image changes.
-                    if(imageSale.sprite != onBox.imageSaleOff)
+                    // The sale texts are rewritten only when the sale image or the price changes.
+                    if(imageSale.sprite != onBox.imageSaleOff || saleOld.text != "$" + onBox.sell.ToString())
                     {
                         imageSale.sprite = onBox.imageSaleOff;
                         saleOld.text = "$" + onBox.sell.ToString();

@@ -60,6 +60,8 @@ public class RocketFly : MonoBehaviour
                 // 75. PlayerPrefs.GetFloat returns 0 for a missing key, which gives 0 damage.
                 expl.GetComponent<Explosion>().damage = Mathf.RoundToInt(expl.GetComponent<Explosion>().damage * PlayerPrefs.GetFloat("GrenadeDamage"));
                 GameObjectPool.Unspawn(gameObject);
+                // The rocket is gone, so this frame's raycast below is not made.
+                return;
 			}
 		}
 
