@@ -54,7 +54,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 			{
 				this.weapons[this.countWeapon + 1].transform.GetChild(2).GetComponent<MeshRenderer>().enabled = false;
 			}
-			if ((bool)this.weapons[this.countWeapon + 1].transform.GetChild(1).GetComponent<MeshRenderer>())
+			if (this.weapons[this.countWeapon + 1].transform.GetChild(1).GetComponent<MeshRenderer>())
 			{
 				this.weapons[this.countWeapon + 1].transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
 			}
@@ -209,23 +209,23 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 				this.lose.transform.GetChild(0).GetChild(2).GetChild(0).GetComponent<Text>().text = "Restart";
 			}
 		}
-		// 128 is passed to Appodeal.isLoaded as it stands. When it reports not loaded, the reward
-		// button is disabled and its text and image are set to half alpha.
-		if (Appodeal.isLoaded(128))
+		// When no rewarded video is loaded, the reward button is disabled and its text and image are
+		// set to half alpha.
+		if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
 		{
 			this.lose.transform.GetChild(0).GetChild(4).GetComponent<Button>().interactable = true;
-			Color color = this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color;
-			this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color = new Color(color.r, color.g, color.b, 1f);
-			Color color2 = this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color;
-			this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color = new Color(color2.r, color2.g, color2.b, 1f);
+			Color textColor = this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color;
+			this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color = new Color(textColor.r, textColor.g, textColor.b, 1f);
+			Color imageColor = this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color;
+			this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color = new Color(imageColor.r, imageColor.g, imageColor.b, 1f);
 		}
 		else
 		{
 			this.lose.transform.GetChild(0).GetChild(4).GetComponent<Button>().interactable = false;
-			Color color3 = this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color;
-			this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color = new Color(color3.r, color3.g, color3.b, 0.5f);
-			Color color4 = this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color;
-			this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color = new Color(color4.r, color4.g, color4.b, 0.5f);
+			Color textColor = this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color;
+			this.lose.transform.GetChild(0).GetChild(4).GetChild(0).GetComponent<Text>().color = new Color(textColor.r, textColor.g, textColor.b, 0.5f);
+			Color imageColor = this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color;
+			this.lose.transform.GetChild(0).GetChild(4).GetChild(1).GetComponent<Image>().color = new Color(imageColor.r, imageColor.g, imageColor.b, 0.5f);
 		}
 		// Pausing here also freezes any WaitForSeconds coroutines. The scale must be restored
 		// elsewhere before play continues.
@@ -238,7 +238,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 	/// </summary>
 	private IEnumerator EndLevel()
 	{
-		bool zt = true;
 		if (this.genderMan)
 		{
 			this.InstMusic(this.die[UnityEngine.Random.Range(0, this.die.Count)]);
@@ -251,7 +250,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 		this.animator.SetTrigger("Die1");
 		// Smoke only spawns while burning and once the first body part's material red channel has
 		// dropped to 0.4 or below.
-		if (this.isFire == zt & this.personParts[0].GetComponent<SkinnedMeshRenderer>().sharedMaterial.color.r <= 0.4f)
+		if (this.isFire & this.personParts[0].GetComponent<SkinnedMeshRenderer>().sharedMaterial.color.r <= 0.4f)
 		{
 			UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(this.smoke, base.transform.position, base.transform.rotation), 30f);
 		}
@@ -261,24 +260,24 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 		}
 		for (int j = 0; j < base.transform.childCount; j++)
 		{
-			if ((bool)base.transform.GetChild(j).GetComponent<MeshCollider>())
+			if (base.transform.GetChild(j).GetComponent<MeshCollider>())
 			{
 				base.transform.GetChild(j).GetComponent<MeshCollider>().enabled = false;
 			}
 		}
 		if (PlayerPrefs.GetString("Blood") == "red")
 		{
-			int num = UnityEngine.Random.Range(0, this.floorBlood.Count);
+			int bloodIndex = UnityEngine.Random.Range(0, this.floorBlood.Count);
 			// The decal sits at y 0.01, just above the floor, so it does not z-fight with the
 			// floor. It gets a random yaw and goes back to the pool after 120 seconds.
-			GameObject t = GameObjectPool.Spawn(this.floorBlood[num], new Vector3(base.transform.position.x, 0.01f, base.transform.position.z), Quaternion.Euler(90f, UnityEngine.Random.Range(0f, 360f), 0f));
-			StartCoroutine("DeleteBlood", t);
+			GameObject bloodDecal = GameObjectPool.Spawn(this.floorBlood[bloodIndex], new Vector3(base.transform.position.x, 0.01f, base.transform.position.z), Quaternion.Euler(90f, UnityEngine.Random.Range(0f, 360f), 0f));
+			StartCoroutine("DeleteBlood", bloodDecal);
 		}
 		else if (PlayerPrefs.GetString("Blood") == "green")
 		{
-			int num = UnityEngine.Random.Range(0, this.floorBloodGreen.Count);
-			GameObject t = GameObjectPool.Spawn(this.floorBloodGreen[num], new Vector3(base.transform.position.x, 0.01f, base.transform.position.z), Quaternion.Euler(90f, UnityEngine.Random.Range(0f, 360f), 0f));
-			StartCoroutine("DeleteBlood", t);
+			int bloodIndex = UnityEngine.Random.Range(0, this.floorBloodGreen.Count);
+			GameObject bloodDecal = GameObjectPool.Spawn(this.floorBloodGreen[bloodIndex], new Vector3(base.transform.position.x, 0.01f, base.transform.position.z), Quaternion.Euler(90f, UnityEngine.Random.Range(0f, 360f), 0f));
+			StartCoroutine("DeleteBlood", bloodDecal);
 		}
 
 		StartCoroutine("DieCharacter");
@@ -323,82 +322,50 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 	/// </summary>
 	private void SetiTween(GameObject iTweenObject)
 	{
-		int num;
+		int visibleChild;
 		if (iTweenObject.transform.GetChild(0).gameObject.activeSelf)
 		{
-			num = 0;
+			visibleChild = 0;
 		}
 		else
 		{
-			num = 1;
+			visibleChild = 1;
 		}
 		// Random.Range with int bounds excludes the upper bound, so only values 0 to 3 come out
 		// and the scale-in branch below is never picked.
-		int num2 = UnityEngine.Random.Range(0, 4);
-		if (num2 == 0)
+		int edge = UnityEngine.Random.Range(0, 4);
+		if (edge == 0)
 		{
 			// The start position uses the device resolution, while the target uses half of
 			// Screen.height or Screen.width. These can differ when the render resolution is
 			// scaled.
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localPosition = new Vector3(0f, (float)Screen.currentResolution.height, 0f);
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, (float)Screen.currentResolution.height);
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"y",
-				(float)Screen.height / 2f,
-				"time",
-				0.5f
-			}));
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localPosition = new Vector3(0f, Screen.currentResolution.height, 0f);
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, Screen.currentResolution.height);
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("y", Screen.height / 2f, "time", 0.5f));
 		}
-		else if (num2 == 1)
+		else if (edge == 1)
 		{
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localPosition = new Vector3(0f, (float)(-(float)Screen.currentResolution.height), 0f);
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, (float)(-(float)Screen.currentResolution.height));
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"y",
-				(float)Screen.height / 2f,
-				"time",
-				0.5f
-			}));
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localPosition = new Vector3(0f, -Screen.currentResolution.height, 0f);
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, -Screen.currentResolution.height);
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("y", Screen.height / 2f, "time", 0.5f));
 		}
-		else if (num2 == 2)
+		else if (edge == 2)
 		{
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localPosition = new Vector3((float)Screen.currentResolution.width, 0f, 0f);
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().anchoredPosition = new Vector3((float)Screen.currentResolution.width, 0f);
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				(float)Screen.width / 2f,
-				"time",
-				0.5f
-			}));
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localPosition = new Vector3(Screen.currentResolution.width, 0f, 0f);
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().anchoredPosition = new Vector3(Screen.currentResolution.width, 0f);
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", Screen.width / 2f, "time", 0.5f));
 		}
-		else if (num2 == 3)
+		else if (edge == 3)
 		{
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localPosition = new Vector3((float)(-(float)Screen.currentResolution.width), 0f, 0f);
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().anchoredPosition = new Vector3((float)(-(float)Screen.currentResolution.width), 0f);
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				(float)Screen.width / 2f,
-				"time",
-				0.5f
-			}));
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localPosition = new Vector3(-Screen.currentResolution.width, 0f, 0f);
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().anchoredPosition = new Vector3(-Screen.currentResolution.width, 0f);
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", Screen.width / 2f, "time", 0.5f));
 		}
-		else if (num2 == 4)
+		else if (edge == 4)
 		{
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localScale = new Vector3(0f, 0f, 0f);
-			iTweenObject.transform.GetChild(num).GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-			iTween.ScaleTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				1f,
-				"y",
-				1f,
-				"time",
-				0.5f
-			}));
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localScale = new Vector3(0f, 0f, 0f);
+			iTweenObject.transform.GetChild(visibleChild).GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+			iTween.ScaleTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.5f));
 		}
 		iTweenObject.SetActive(true);
 		StartCoroutine("SetAlphaMore", iTweenObject);
@@ -410,69 +377,37 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 	/// </summary>
 	private void CloseiTween(GameObject iTweenObject)
 	{
-		int num;
+		int visibleChild;
 		if (iTweenObject.transform.GetChild(0).gameObject.activeSelf)
 		{
-			num = 0;
+			visibleChild = 0;
 		}
 		else
 		{
-			num = 1;
+			visibleChild = 1;
 		}
 		// Same exclusive int range as in SetiTween: only the four slide-out directions are chosen,
 		// never the scale-out branch.
-		int num2 = UnityEngine.Random.Range(0, 4);
-		if (num2 == 0)
+		int edge = UnityEngine.Random.Range(0, 4);
+		if (edge == 0)
 		{
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				(float)(-(float)Screen.width / 2),
-				"time",
-				0.5f
-			}));
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", -Screen.width / 2f, "time", 0.5f));
 		}
-		else if (num2 == 1)
+		else if (edge == 1)
 		{
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				(float)Screen.width * 1.5f,
-				"time",
-				0.5f
-			}));
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", Screen.width * 1.5f, "time", 0.5f));
 		}
-		else if (num2 == 2)
+		else if (edge == 2)
 		{
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"y",
-				(float)Screen.height * 1.5f,
-				"time",
-				0.5f
-			}));
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("y", Screen.height * 1.5f, "time", 0.5f));
 		}
-		else if (num2 == 3)
+		else if (edge == 3)
 		{
-			iTween.MoveTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"y",
-				(float)(-(float)Screen.height / 2),
-				"time",
-				0.5f
-			}));
+			iTween.MoveTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("y", -Screen.height / 2f, "time", 0.5f));
 		}
-		else if (num2 == 4)
+		else if (edge == 4)
 		{
-			iTween.ScaleTo(iTweenObject.transform.GetChild(num).gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				0f,
-				"y",
-				0f,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(iTweenObject.transform.GetChild(visibleChild).gameObject, iTween.Hash("x", 0f, "y", 0f, "time", 0.5f));
 		}
 		StartCoroutine("SetNoActive", iTweenObject);
 	}
@@ -481,18 +416,18 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 	{
 		// Stops the fade-in so it cannot fight this fade-out over the alpha value.
 		StopCoroutine("SetAlphaMore");
-		int num;
+		int visibleChild;
 		if (iTweenObject.transform.GetChild(0).gameObject.activeSelf)
 		{
-			num = 0;
+			visibleChild = 0;
 		}
 		else
 		{
-			num = 1;
+			visibleChild = 1;
 		}
 		// Restores the scale here, because a scale-out would otherwise leave the child at zero
 		// size the next time it opens.
-		iTweenObject.transform.GetChild(num).localScale = new Vector3(1f, 1f, 1f);
+		iTweenObject.transform.GetChild(visibleChild).localScale = new Vector3(1f, 1f, 1f);
 		// Runs at 1.5 alpha per second, so alpha 0.7 takes about 0.47 seconds. This uses scaled
 		// deltaTime, so it stalls while timeScale is 0.
 		while (iTweenObject.GetComponent<Image>().color.a > 0f)
@@ -501,7 +436,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 			yield return null;
 		}
 		iTweenObject.SetActive(false);
-		yield break;
 	}
 
 	private IEnumerator SetAlphaMore(GameObject iTweenObject)
@@ -513,7 +447,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 			iTweenObject.GetComponent<Image>().color = new Color(iTweenObject.GetComponent<Image>().color.r, iTweenObject.GetComponent<Image>().color.g, iTweenObject.GetComponent<Image>().color.b, iTweenObject.GetComponent<Image>().color.a + Time.deltaTime * 2f);
 			yield return null;
 		}
-		yield break;
 	}
 
 	/// <summary>
@@ -526,7 +459,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 		UnityEngine.Object.Destroy(base.transform.GetChild(base.transform.childCount - 1).gameObject);
 		this.isFire = false;
 		yield return null;
-		yield break;
 	}
 
 	/// <summary>
@@ -543,7 +475,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 		fire.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
 		yield return new WaitForSeconds(15f);
 		this.isFire = false;
-		yield break;
 	}
 
 	public void isExitGame()
@@ -587,7 +518,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 		this.health += this.allHealth / 200f;
 		this.heroHealth.GetComponent<Image>().fillAmount = this.health / this.allHealth;
 		this.regen = true;
-		yield break;
 	}
 
 }
