@@ -21,10 +21,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 			PlayerPrefs.SetString ("TimeEnd1", System.DateTime.Now.ToString ());
 			// TimeEndN is written and read back straight away, so the stored string has to parse
 			// in the same culture it was written in. A missing TimeStartN makes Parse throw.
-			System.TimeSpan def = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd1")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart1"));
+			System.TimeSpan elapsed = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd1")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart1"));
 			// Truncates to whole seconds. A span over about 68 years would overflow int.
-			int sum = (int)def.TotalSeconds;
-			PlayerPrefs.SetInt ("AllTime1", (PlayerPrefs.GetInt ("AllTime1")) + sum);
+			int elapsedSeconds = (int)elapsed.TotalSeconds;
+			PlayerPrefs.SetInt ("AllTime1", PlayerPrefs.GetInt ("AllTime1") + elapsedSeconds);
 			if (PlayerPrefs.GetInt ("Money") >= 5000) {
 				PlayerPrefs.SetInt ("Last1", 1);
 			}
@@ -34,9 +34,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		//ZONA 2
 		else if (scene == 4 && PlayerPrefs.GetInt ("Last2") == 0) {
 			PlayerPrefs.SetString ("TimeEnd2", System.DateTime.Now.ToString ());
-			System.TimeSpan def = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd2")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart2"));
-			int sum = (int)def.TotalSeconds;
-			PlayerPrefs.SetInt ("AllTime2", (PlayerPrefs.GetInt ("AllTime2")) + sum);
+			System.TimeSpan elapsed = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd2")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart2"));
+			int elapsedSeconds = (int)elapsed.TotalSeconds;
+			PlayerPrefs.SetInt ("AllTime2", PlayerPrefs.GetInt ("AllTime2") + elapsedSeconds);
 			if (PlayerPrefs.GetInt ("Money") >= 10000) {
 				PlayerPrefs.SetInt ("Last2", 1);
 			}
@@ -46,9 +46,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		//ZONA 3
 		else if (scene == 5 && PlayerPrefs.GetInt ("Last3") == 0) {
 			PlayerPrefs.SetString ("TimeEnd3", System.DateTime.Now.ToString ());
-			System.TimeSpan def = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd3")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart3"));
-			int sum = (int)def.TotalSeconds;
-			PlayerPrefs.SetInt ("AllTime3", (PlayerPrefs.GetInt ("AllTime3")) + sum);
+			System.TimeSpan elapsed = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd3")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart3"));
+			int elapsedSeconds = (int)elapsed.TotalSeconds;
+			PlayerPrefs.SetInt ("AllTime3", PlayerPrefs.GetInt ("AllTime3") + elapsedSeconds);
 			if (PlayerPrefs.GetInt ("Money") >= 15000) {
 				PlayerPrefs.SetInt ("Last3", 1);
 			}
@@ -58,9 +58,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		//ZONA 4
 		else if (scene == 6 && PlayerPrefs.GetInt ("Last4") == 0) {
 			PlayerPrefs.SetString ("TimeEnd4", System.DateTime.Now.ToString ());
-			System.TimeSpan def = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd4")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart4"));
-			int sum = (int)def.TotalSeconds;
-			PlayerPrefs.SetInt ("AllTime4", (PlayerPrefs.GetInt ("AllTime4")) + sum);
+			System.TimeSpan elapsed = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd4")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart4"));
+			int elapsedSeconds = (int)elapsed.TotalSeconds;
+			PlayerPrefs.SetInt ("AllTime4", PlayerPrefs.GetInt ("AllTime4") + elapsedSeconds);
 			if (PlayerPrefs.GetInt ("Money") >= 20000) {
 				PlayerPrefs.SetInt ("Last4", 1);
 			}
@@ -70,9 +70,9 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		//ZONA 5
 		else if (scene == 7 && PlayerPrefs.GetInt ("Last5") == 0) {
 			PlayerPrefs.SetString ("TimeEnd5", System.DateTime.Now.ToString ());
-			System.TimeSpan def = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd5")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart5"));
-			int sum = (int)def.TotalSeconds;
-			PlayerPrefs.SetInt ("AllTime5", (PlayerPrefs.GetInt ("AllTime5")) + sum);
+			System.TimeSpan elapsed = System.DateTime.Parse (PlayerPrefs.GetString ("TimeEnd5")) - System.DateTime.Parse (PlayerPrefs.GetString ("TimeStart5"));
+			int elapsedSeconds = (int)elapsed.TotalSeconds;
+			PlayerPrefs.SetInt ("AllTime5", PlayerPrefs.GetInt ("AllTime5") + elapsedSeconds);
 			if (PlayerPrefs.GetInt ("Money") >= 25000) {
 				PlayerPrefs.SetInt ("Last5", 1);
 			}
@@ -232,7 +232,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		});
 		// Ads has to hold an integer string, or Parse throws. The analytics event sends the count
 		// from before this increment.
-		PlayerPrefs.SetString ("Ads", ((int.Parse (PlayerPrefs.GetString ("Ads")) + 1)).ToString ());
+		PlayerPrefs.SetString ("Ads", (int.Parse (PlayerPrefs.GetString ("Ads")) + 1).ToString ());
 		PlayerPrefs.Save ();
 	}
 

@@ -247,7 +247,6 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     /// </summary>
     public void StartShoot()
     {
-        bool change = true;
         if (isWeaponShoot)
         {
             StopCoroutine("EndShootAfterUp");
@@ -278,7 +277,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
                     // While a cart is carried, the Launcher does not start firing; other weapons
                     // do.
-                    if (!isCart || (isCart == change && weapons[i].name != "Launcher"))
+                    if (!isCart || (isCart && weapons[i].name != "Launcher"))
                     {
                         isWeaponShoot = true;
                     }
@@ -292,7 +291,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             {
                 if (weapons[i].activeSelf)
                 {
-                    if (isCart == change && !weapons[0].gameObject.activeSelf && weapons[i].name != "Uzi")
+                    if (isCart && !weapons[0].gameObject.activeSelf && weapons[i].name != "Uzi")
                     {
                         if (aim.childCount > 0)
                         {
