@@ -15,7 +15,7 @@ public class GetPoints : MonoBehaviour {
 	private int countInCart;
 	LevelController levelContr;
 	private GameObject itemNew;
-	private string name;
+	private string boxName;
 
 	void Start()
     {
@@ -33,7 +33,7 @@ public class GetPoints : MonoBehaviour {
 	{
 		// Cleared first, so a call that places nothing leaves no earlier item to discount.
 		itemNew = null;
-		if (name == "fridge_m")
+		if (boxName == "fridge_m")
 		{
 			for (int i = 0; i < levelContr.spawnRefr.Count; i++)
 			{
@@ -52,7 +52,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "washer_m")
+		else if (boxName == "washer_m")
 		{
 			for (int i = 0; i < levelContr.spawnWash.Count; i++)
 			{
@@ -70,7 +70,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "tv_m")
+		else if (boxName == "tv_m")
 		{
 			for (int i = 0; i < levelContr.spawnTV.Count; i++)
 			{
@@ -88,7 +88,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "Microwave_m")
+		else if (boxName == "Microwave_m")
 		{
 			for (int i = 0; i < levelContr.spawnMicro.Count; i++)
 			{
@@ -106,7 +106,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "cookinghobs_m")
+		else if (boxName == "cookinghobs_m")
 		{
 			for (int i = 0; i < levelContr.spawnCooc.Count; i++)
 			{
@@ -124,7 +124,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "multicooker_m")
+		else if (boxName == "multicooker_m")
 		{
 			for (int i = 0; i < levelContr.spawnMultiCooc.Count; i++)
 			{
@@ -142,7 +142,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "toaster_m")
+		else if (boxName == "toaster_m")
 		{
 			for (int i = 0; i < levelContr.spawnToster.Count; i++)
 			{
@@ -160,7 +160,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "kettle_m")
+		else if (boxName == "kettle_m")
 		{
 			for (int i = 0; i < levelContr.spawnTeapot.Count; i++)
 			{
@@ -178,7 +178,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "iron_m")
+		else if (boxName == "iron_m")
 		{
 			for (int i = 0; i < levelContr.spawnIron.Count; i++)
 			{
@@ -196,7 +196,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "speakers_m")
+		else if (boxName == "speakers_m")
 		{
 			for (int i = 0; i < levelContr.spawnSub.Count; i++)
 			{
@@ -214,7 +214,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "hairdryer_m")
+		else if (boxName == "hairdryer_m")
 		{
 			for (int i = 0; i < levelContr.spawnDryer.Count; i++)
 			{
@@ -232,7 +232,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "playstation_m")
+		else if (boxName == "playstation_m")
 		{
 			for (int i = 0; i < levelContr.spawnPS.Count; i++)
 			{
@@ -250,7 +250,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "tablet_m")
+		else if (boxName == "tablet_m")
 		{
 			for (int i = 0; i < levelContr.spawnIpad.Count; i++)
 			{
@@ -268,7 +268,7 @@ public class GetPoints : MonoBehaviour {
 			}
 		}
 
-		else if (name == "mixer_m")
+		else if (boxName == "mixer_m")
 		{
 			for (int i = 0; i < levelContr.spawnMixer.Count; i++)
 			{
@@ -296,9 +296,9 @@ public class GetPoints : MonoBehaviour {
 	{
 		// The kind is kept from the call that started this routine and handed back to SetupItem
 		// after the wait, so restocks started in the meantime for other items do not change it.
-		string itemName = name;
+		string itemName = boxName;
 		yield return new WaitForSeconds(Random.Range(0, 30));
-		name = itemName;
+		boxName = itemName;
 		// SetupItem fills only the first spawn point still flagged empty. When every point is
 		// taken, it spawns nothing, and there is no item to discount.
 		SetupItem();
@@ -316,9 +316,9 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel50()
 	{
-		string itemName = name;
+		string itemName = boxName;
 		yield return new WaitForSeconds(Random.Range(15, 30));
-		name = itemName;
+		boxName = itemName;
 		SetupItem();
 		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-50", typeof(Sprite)) as Sprite;
@@ -332,9 +332,9 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel70()
 	{
-		string itemName = name;
+		string itemName = boxName;
 		yield return new WaitForSeconds(Random.Range(30, 60));
-		name = itemName;
+		boxName = itemName;
 		SetupItem();
 		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -345,9 +345,9 @@ public class GetPoints : MonoBehaviour {
 
 	IEnumerator setNewItemsOnLevel70MultiCooc()
 	{
-		string itemName = name;
+		string itemName = boxName;
 		yield return new WaitForSeconds(Random.Range(30, 60));
-		name = itemName;
+		boxName = itemName;
 		SetupItem();
 		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -361,9 +361,9 @@ public class GetPoints : MonoBehaviour {
 	/// </summary>
 	IEnumerator setNewItemsOnLevel70Tablet()
 	{
-		string itemName = name;
+		string itemName = boxName;
 		yield return new WaitForSeconds(Random.Range(90, 120));
-		name = itemName;
+		boxName = itemName;
 		SetupItem();
 		if (itemNew == null) yield break;
 		itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -373,12 +373,12 @@ public class GetPoints : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rolls which discount the restocked copy of `item` gets. `name` is set here from the box
+	/// Rolls which discount the restocked copy of `item` gets. `boxName` is set here from the box
 	/// image; the coroutine keeps it and gives it to SetupItem when its wait ends.
 	/// </summary>
 	public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
 	{
-		name = item.GetComponent<ForBox>().boxImage.name;
+		boxName = item.GetComponent<ForBox>().boxImage.name;
 		// random is 0 to 99. Example with pers30 = 40 and pers50 = 30: a roll of 0 to 40 gives
 		// -30, 41 to 69 gives -50, and 70 or more may give -70.
 		int random = Random.Range(0, 100);
@@ -398,12 +398,12 @@ public class GetPoints : MonoBehaviour {
 
 		else if ((int)(random * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
 		{
-			if (name == "multicooker_m")
+			if (boxName == "multicooker_m")
 			{
 				StartCoroutine("setNewItemsOnLevel70");
 			}
 
-			else if (name == "tablet_m")
+			else if (boxName == "tablet_m")
 			{
 				StartCoroutine("setNewItemsOnLevel70Tablet");
 

@@ -311,10 +311,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     {
         // The kind set by setNewItemsOnLevel is kept over the wait, so a purchase of another kind
         // in the meantime does not change what is restocked.
-        string itemName = name;
+        string itemName = boxName;
         // The int overload gives a whole-second wait from 0 to 29.
         yield return new WaitForSeconds(Random.Range(0, 30));
-        name = itemName;
+        boxName = itemName;
         // The lines below act on the item SetupItem placed; with every spot taken there is none.
         SetupItem();
         if (itemNew == null) yield break;
@@ -326,10 +326,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel50()
     {
-        string itemName = name;
+        string itemName = boxName;
         // The wait is from 15 to 29 whole seconds.
         yield return new WaitForSeconds(Random.Range(15, 30));
-        name = itemName;
+        boxName = itemName;
         SetupItem();
         if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-50", typeof(Sprite)) as Sprite;
@@ -340,10 +340,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70()
     {
-        string itemName = name;
+        string itemName = boxName;
         // The wait is from 45 to 99 whole seconds.
         yield return new WaitForSeconds(Random.Range(45, 100));
-        name = itemName;
+        boxName = itemName;
         SetupItem();
         if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -354,10 +354,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70MultiCooc()
     {
-        string itemName = name;
+        string itemName = boxName;
         // The wait is from 30 to 59 whole seconds.
         yield return new WaitForSeconds(Random.Range(30, 60));
-        name = itemName;
+        boxName = itemName;
         SetupItem();
         if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -368,10 +368,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
     IEnumerator setNewItemsOnLevel70Tablet()
     {
-        string itemName = name;
+        string itemName = boxName;
         // The wait is from 90 to 119 whole seconds.
         yield return new WaitForSeconds(Random.Range(90, 120));
-        name = itemName;
+        boxName = itemName;
         SetupItem();
         if (itemNew == null) yield break;
         itemNew.GetComponent<ForBox>().imageSaleOff = Resources.Load("-70", typeof(Sprite)) as Sprite;
@@ -386,7 +386,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     /// </summary>
     public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
     {
-        name = item.GetComponent<ForBox>().boxImage.name;
+        boxName = item.GetComponent<ForBox>().boxImage.name;
         // a is an integer from 0 to 99. For example, with pers30 = 40 and pers50 = 30, a from 0 to
         // 40 gives -30 and a from 41 to 69 gives -50. For a from 70 up, -70 needs (int)(a *
         // HeroLucky) >= 70. The chain has no final else, so a HeroLucky below 1 can leave no
@@ -407,11 +407,11 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             }
             else if ((int)(a * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
             {
-                if (name == "multicooker_m")
+                if (boxName == "multicooker_m")
                 {
                     StartCoroutine("setNewItemsOnLevel70MultiCooc");
                 }
-                else if (name == "tablet_m")
+                else if (boxName == "tablet_m")
                 {
                     StartCoroutine("setNewItemsOnLevel70Tablet");
                 }

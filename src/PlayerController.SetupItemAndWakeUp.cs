@@ -7,7 +7,7 @@ using AppodealAds.Unity.Common;
 public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
 
 	/// <summary>
-	/// Places one item of the kind given by this object's name at the first free spot in the
+	/// Places one item of the kind named by boxName at the first free spot in the
 	/// matching list. If no name matches or every spot is taken, nothing spawns and itemNew is
 	/// left null. All branches follow the same steps and differ only in the spot list,
 	/// prefab and sell value.
@@ -15,7 +15,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
 	public void SetupItem()
 	{
         itemNew = null;
-        if (name == "fridge_m")
+        if (boxName == "fridge_m")
         {
             for (int i = 0; i < levelController.spawnRefr.Count; i++)
             {
@@ -41,7 +41,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "washer_m")
+        else if (boxName == "washer_m")
         {
             // Same steps as the fridge branch.
             for (int i = 0; i < levelController.spawnWash.Count; i++)
@@ -59,7 +59,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "tv_m")
+        else if (boxName == "tv_m")
         {
             for (int i = 0; i < levelController.spawnTV.Count; i++)
             {
@@ -76,7 +76,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "Microwave_m")
+        else if (boxName == "Microwave_m")
         {
             for (int i = 0; i < levelController.spawnMicro.Count; i++)
             {
@@ -93,7 +93,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "cookinghobs_m")
+        else if (boxName == "cookinghobs_m")
         {
             for (int i = 0; i < levelController.spawnCooc.Count; i++)
             {
@@ -110,7 +110,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if(name == "multicooker_m")
+        else if(boxName == "multicooker_m")
         {
             for (int i = 0; i < levelController.spawnMultiCooc.Count; i++)
             {
@@ -127,7 +127,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "toaster_m")
+        else if (boxName == "toaster_m")
         {
             for (int i = 0; i < levelController.spawnToster.Count; i++)
             {
@@ -144,7 +144,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "kettle_m")
+        else if (boxName == "kettle_m")
         {
             for (int i = 0; i < levelController.spawnTeapot.Count; i++)
             {
@@ -161,7 +161,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "iron_m")
+        else if (boxName == "iron_m")
         {
             for (int i = 0; i < levelController.spawnIron.Count; i++)
             {
@@ -178,7 +178,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "speakers_m")
+        else if (boxName == "speakers_m")
         {
             for (int i = 0; i < levelController.spawnSub.Count; i++)
             {
@@ -196,7 +196,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
             }
         }
 
-        else if (name == "hairdryer_m")
+        else if (boxName == "hairdryer_m")
         {
             for (int i = 0; i < levelController.spawnDryer.Count; i++)
             {
@@ -213,7 +213,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "playstation_m")
+        else if (boxName == "playstation_m")
         {
             for (int i = 0; i < levelController.spawnPS.Count; i++)
             {
@@ -230,7 +230,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "tablet_m")
+        else if (boxName == "tablet_m")
         {
             for (int i = 0; i < levelController.spawnIpad.Count; i++)
             {
@@ -247,7 +247,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener{
                 }
             }
         }
-        else if (name == "mixer_m")
+        else if (boxName == "mixer_m")
         {
             for (int i = 0; i < levelController.spawnMixer.Count; i++)
             {

@@ -202,25 +202,25 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             security2.GetComponent<BasePersonController>().life = PlayerPrefs.GetInt("BackgroundBuyRecruit_2hp");
             security2.GetComponent<BasePersonController>().allLife = PlayerPrefs.GetInt("BackgroundBuyRecruit_2Allhp");
             security2.GetComponent<BasePersonController>().mrPresident = this.gameObject;
-            for (int s = 0; s < security2.GetComponent<BasePersonController>().weapons.Count; s++)
+            for (int g = 0; g < security2.GetComponent<BasePersonController>().weapons.Count; g++)
             {
-                if (security2.GetComponent<BasePersonController>().weapons[s].name ==
+                if (security2.GetComponent<BasePersonController>().weapons[g].name ==
                     PlayerPrefs.GetString("2security"))
                 {
-                    security2.GetComponent<BasePersonController>().weapons[s].gameObject.SetActive(true);
-                    security2.transform.GetChild(s).gameObject.SetActive(true);
+                    security2.GetComponent<BasePersonController>().weapons[g].gameObject.SetActive(true);
+                    security2.transform.GetChild(g).gameObject.SetActive(true);
                     break;
                 }
             }
-            for (int x = 0; x < skins_2.Count; x++)
+            for (int i = 0; i < skins_2.Count; i++)
             {
-                if (PlayerPrefs.GetString("2securityMat") == skins_2[x].mainTexture.name)
+                if (PlayerPrefs.GetString("2securityMat") == skins_2[i].mainTexture.name)
                 {
                     // Bodyguards 2 to 5 apply one material to every part.
-                    for (int y = 0; y < security2.GetComponent<BasePersonController>().personParts.Count; y++)
+                    for (int r = 0; r < security2.GetComponent<BasePersonController>().personParts.Count; r++)
                     {
-                        security2.GetComponent<BasePersonController>().personParts[y]
-                        .GetComponent<SkinnedMeshRenderer>().material = skins_2[x];
+                        security2.GetComponent<BasePersonController>().personParts[r]
+                        .GetComponent<SkinnedMeshRenderer>().material = skins_2[i];
                     }
                     break;
                 }
@@ -273,24 +273,24 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             security3.GetComponent<BasePersonController>().life = PlayerPrefs.GetInt("BackgroundBuyRecruit_3hp");
             security3.GetComponent<BasePersonController>().allLife = PlayerPrefs.GetInt("BackgroundBuyRecruit_3Allhp");
             security3.GetComponent<BasePersonController>().mrPresident = this.gameObject;
-            for (int z = 0; z < security3.GetComponent<BasePersonController>().weapons.Count; z++)
+            for (int g = 0; g < security3.GetComponent<BasePersonController>().weapons.Count; g++)
             {
-                if (security3.GetComponent<BasePersonController>().weapons[z].name ==
+                if (security3.GetComponent<BasePersonController>().weapons[g].name ==
                     PlayerPrefs.GetString("3security"))
                 {
-                    security3.GetComponent<BasePersonController>().weapons[z].gameObject.SetActive(true);
-                    security3.transform.GetChild(z).gameObject.SetActive(true);
+                    security3.GetComponent<BasePersonController>().weapons[g].gameObject.SetActive(true);
+                    security3.transform.GetChild(g).gameObject.SetActive(true);
                     break;
                 }
             }
-            for (int @as = 0; @as < skins_3.Count; @as++)
+            for (int i = 0; i < skins_3.Count; i++)
             {
-                if (PlayerPrefs.GetString("3securityMat") == skins_3[@as].mainTexture.name)
+                if (PlayerPrefs.GetString("3securityMat") == skins_3[i].mainTexture.name)
                 {
-                    for (int by = 0; by < security3.GetComponent<BasePersonController>().personParts.Count; by++)
+                    for (int r = 0; r < security3.GetComponent<BasePersonController>().personParts.Count; r++)
                     {
-                        security3.GetComponent<BasePersonController>().personParts[by]
-                        .GetComponent<SkinnedMeshRenderer>().material = skins_3[@as];
+                        security3.GetComponent<BasePersonController>().personParts[r]
+                        .GetComponent<SkinnedMeshRenderer>().material = skins_3[i];
                     }
                     break;
                 }
@@ -363,24 +363,24 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             security4.GetComponent<BasePersonController>().life = PlayerPrefs.GetInt("BackgroundBuyRecruit_4hp");
             security4.GetComponent<BasePersonController>().allLife = PlayerPrefs.GetInt("BackgroundBuyRecruit_4Allhp");
             security4.GetComponent<BasePersonController>().mrPresident = this.gameObject;
-            for (int @do = 0; @do < security4.GetComponent<BasePersonController>().weapons.Count; @do++)
+            for (int g = 0; g < security4.GetComponent<BasePersonController>().weapons.Count; g++)
             {
-                if (security4.GetComponent<BasePersonController>().weapons[@do].name ==
+                if (security4.GetComponent<BasePersonController>().weapons[g].name ==
                     PlayerPrefs.GetString("4security"))
                 {
-                    security4.GetComponent<BasePersonController>().weapons[@do].gameObject.SetActive(true);
-                    security4.transform.GetChild(@do).gameObject.SetActive(true);
+                    security4.GetComponent<BasePersonController>().weapons[g].gameObject.SetActive(true);
+                    security4.transform.GetChild(g).gameObject.SetActive(true);
                     break;
                 }
             }
-            for (int id = 0; id < skins_4.Count; id++)
+            for (int i = 0; i < skins_4.Count; i++)
             {
-                if (PlayerPrefs.GetString("4securityMat") == skins_4[id].mainTexture.name)
+                if (PlayerPrefs.GetString("4securityMat") == skins_4[i].mainTexture.name)
                 {
-                    for (int @if = 0; @if < security4.GetComponent<BasePersonController>().personParts.Count; @if++)
+                    for (int r = 0; r < security4.GetComponent<BasePersonController>().personParts.Count; r++)
                     {
-                        security4.GetComponent<BasePersonController>().personParts[@if]
-                        .GetComponent<SkinnedMeshRenderer>().material = skins_4[id];
+                        security4.GetComponent<BasePersonController>().personParts[r]
+                        .GetComponent<SkinnedMeshRenderer>().material = skins_4[i];
                     }
                     break;
                 }
@@ -450,24 +450,24 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
             security5.GetComponent<BasePersonController>().life = PlayerPrefs.GetInt("BackgroundBuyRecruit_5hp");
             security5.GetComponent<BasePersonController>().allLife = PlayerPrefs.GetInt("BackgroundBuyRecruit_5Allhp");
             security5.GetComponent<BasePersonController>().mrPresident = this.gameObject;
-            for (int @in = 0; @in < security5.GetComponent<BasePersonController>().weapons.Count; @in++)
+            for (int g = 0; g < security5.GetComponent<BasePersonController>().weapons.Count; g++)
             {
-                if (security5.GetComponent<BasePersonController>().weapons[@in].name ==
+                if (security5.GetComponent<BasePersonController>().weapons[g].name ==
                     PlayerPrefs.GetString("5security"))
                 {
-                    security5.GetComponent<BasePersonController>().weapons[@in].gameObject.SetActive(true);
-                    security5.transform.GetChild(@in).gameObject.SetActive(true);
+                    security5.GetComponent<BasePersonController>().weapons[g].gameObject.SetActive(true);
+                    security5.transform.GetChild(g).gameObject.SetActive(true);
                     break;
                 }
             }
-            for (int @is = 0; @is < skins_5.Count; @is++)
+            for (int i = 0; i < skins_5.Count; i++)
             {
-                if (PlayerPrefs.GetString("5securityMat") == skins_5[@is].mainTexture.name)
+                if (PlayerPrefs.GetString("5securityMat") == skins_5[i].mainTexture.name)
                 {
-                    for (int on = 0; on < security5.GetComponent<BasePersonController>().personParts.Count; on++)
+                    for (int r = 0; r < security5.GetComponent<BasePersonController>().personParts.Count; r++)
                     {
-                        security5.GetComponent<BasePersonController>().personParts[on]
-                        .GetComponent<SkinnedMeshRenderer>().material = skins_5[@is];
+                        security5.GetComponent<BasePersonController>().personParts[r]
+                        .GetComponent<SkinnedMeshRenderer>().material = skins_5[i];
                     }
                     break;
                 }
@@ -573,54 +573,54 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
         #region ForShopItems
         
-        // Row zw reads the keys Name, Sell, SaleOff, SaleImage, Date and Timer with suffix zw, for
-        // zw in 0..CountItems-1. A zero or missing count builds no rows.
-        for (int zw = 0; zw < PlayerPrefs.GetInt("CountItems"); zw++)
+        // Row index reads the keys Name, Sell, SaleOff, SaleImage, Date and Timer with suffix index,
+        // for index in 0..CountItems-1. A zero or missing count builds no rows.
+        for (int index = 0; index < PlayerPrefs.GetInt("CountItems"); index++)
         {
-            GameObject zx = Instantiate(itemForSaleWhichSaling, transform.position,
+            GameObject row = Instantiate(itemForSaleWhichSaling, transform.position,
                     Quaternion.Euler(0, 0, 90));
             // Assigning parent keeps the world transform, so local position and scale are
             // overwritten right after.
-            zx.transform.parent = scrollItemsShop.transform;
-            int zy = scrollItemsShop.transform.childCount;
-            if (zy == 1)
+            row.transform.parent = scrollItemsShop.transform;
+            int rowNumber = scrollItemsShop.transform.childCount;
+            if (rowNumber == 1)
             {
-                zx.GetComponent<RectTransform>().localPosition = new Vector3(820, -120 * zy, 0);
+                row.GetComponent<RectTransform>().localPosition = new Vector3(820, -120 * rowNumber, 0);
             }
             else
             {
                 // Rows are placed by child count after parenting. Child 1 goes to y -120, child 2
                 // to -345 and child 3 to -570. Children already present in the scroll shift every
                 // new row down.
-                zx.GetComponent<RectTransform>().localPosition = new Vector3(820,
-                      -120 - 225 * (zy - 1), 0);
+                row.GetComponent<RectTransform>().localPosition = new Vector3(820,
+                      -120 - 225 * (rowNumber - 1), 0);
             }
-            zx.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            zx.transform.GetChild(0).GetComponent<Image>().sprite =
-                Resources.Load(PlayerPrefs.GetString("Name" + zw.ToString()), typeof(Sprite)) as Sprite;
-            zx.transform.GetChild(2).GetComponent<Text>().text =
-                PlayerPrefs.GetInt("Sell" + zw.ToString()).ToString();
+            row.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            row.transform.GetChild(0).GetComponent<Image>().sprite =
+                Resources.Load(PlayerPrefs.GetString("Name" + index.ToString()), typeof(Sprite)) as Sprite;
+            row.transform.GetChild(2).GetComponent<Text>().text =
+                PlayerPrefs.GetInt("Sell" + index.ToString()).ToString();
 
             // Sale price = Sell / 100 * (100 - SaleOff). With Sell 250 and SaleOff 20 this gives
             // 2.5 * 80 = 200. With Sell 99 and SaleOff 10 it gives 89.1, printed with decimals.
-            zx.transform.GetChild(1).GetComponent<Text>().text =
-                (PlayerPrefs.GetInt("Sell" + zw.ToString()) / 100f *
-                (100f - PlayerPrefs.GetInt("SaleOff" + zw.ToString()))).ToString();
+            row.transform.GetChild(1).GetComponent<Text>().text =
+                (PlayerPrefs.GetInt("Sell" + index.ToString()) / 100f *
+                (100f - PlayerPrefs.GetInt("SaleOff" + index.ToString()))).ToString();
 
-            zx.transform.GetChild(3).GetComponent<Image>().sprite =
-                Resources.Load(PlayerPrefs.GetString("SaleImage" + zw.ToString()),
+            row.transform.GetChild(3).GetComponent<Image>().sprite =
+                Resources.Load(PlayerPrefs.GetString("SaleImage" + index.ToString()),
                 typeof(Sprite)) as Sprite;
-            zx.transform.GetChild(6).GetComponent<Text>().text =
-                PlayerPrefs.GetString("Date" + zw.ToString());
-            zx.transform.GetChild(8).GetComponent<Text>().text =
-                PlayerPrefs.GetInt("Sell" + zw.ToString()).ToString();
-            zx.GetComponent<ForSaleItems>().timeToSale =
-                PlayerPrefs.GetFloat("Timer" + zw.ToString());
+            row.transform.GetChild(6).GetComponent<Text>().text =
+                PlayerPrefs.GetString("Date" + index.ToString());
+            row.transform.GetChild(8).GetComponent<Text>().text =
+                PlayerPrefs.GetInt("Sell" + index.ToString()).ToString();
+            row.GetComponent<ForSaleItems>().timeToSale =
+                PlayerPrefs.GetFloat("Timer" + index.ToString());
             // The timer script is enabled only for rows with a saved date. Otherwise it stays as
             // set on the prefab.
-            if (PlayerPrefs.GetString("Date" + zw.ToString()) != string.Empty)
+            if (PlayerPrefs.GetString("Date" + index.ToString()) != string.Empty)
             {
-                zx.GetComponent<ForSaleItems>().enabled = true;
+                row.GetComponent<ForSaleItems>().enabled = true;
             }
         }
 
@@ -637,17 +637,17 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
         // drop and sound components.
         if (PlayerPrefs.GetString("Physic") != "yes")
         {
-            for (int ixw = 0; ixw < itemExplosions.Length; ixw++)
+            for (int i = 0; i < itemExplosions.Length; i++)
             {
-                Destroy(itemExplosions[ixw].GetComponent<Rigidbody>());
-                Destroy(itemExplosions[ixw].GetComponent<BoxCollider>());
-                if (itemExplosions[ixw].GetComponent<ForDropItems>())
+                Destroy(itemExplosions[i].GetComponent<Rigidbody>());
+                Destroy(itemExplosions[i].GetComponent<BoxCollider>());
+                if (itemExplosions[i].GetComponent<ForDropItems>())
                 {
-                    Destroy(itemExplosions[ixw].GetComponent<ForDropItems>());
+                    Destroy(itemExplosions[i].GetComponent<ForDropItems>());
                 }
-                if (itemExplosions[ixw].GetComponent<AudioSource>())
+                if (itemExplosions[i].GetComponent<AudioSource>())
                 {
-                    Destroy(itemExplosions[ixw].GetComponent<AudioSource>());
+                    Destroy(itemExplosions[i].GetComponent<AudioSource>());
                 }
             }
         }

@@ -178,7 +178,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     public Sprite itemsCount_sprite;
     public Sprite itemsCountLight_sprite;
     private GameObject itemNew;
-    private string name;
+    private string boxName;
     private GameObject menuButton;
     public Sprite home;
     public Sprite homeLight;
@@ -539,8 +539,8 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                 // This task's progress is stored multiplied by 1000 and shown to one decimal out
                 // of 100. For example, 12345 is shown as "12.3/100". It replaces the text the loop
                 // wrote for entry 3.
-                float mis = (float)PlayerPrefs.GetInt("Tasks5_4") / 1000;
-                levelsTasks[3].transform.GetChild(0).GetComponent<Text>().text = Math.Round(mis, 1).ToString() + "/" + "100";
+                float progress = (float)PlayerPrefs.GetInt("Tasks5_4") / 1000;
+                levelsTasks[3].transform.GetChild(0).GetComponent<Text>().text = Math.Round(progress, 1).ToString() + "/" + "100";
 
                 if (levelsTasks[1].transform.GetChild(1).GetChild(0).gameObject.activeSelf == true)
                 {
@@ -585,14 +585,14 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     {
         // Two bars are made for each boss, each given the boss reference. Assigning
         // transform.parent keeps the world position, so both start at the player's position.
-        GameObject create1 = Instantiate(healthCircle, transform.position, Quaternion.Euler(0, 0f, 0));
-        create1.transform.parent = canvas1.transform;
-        create1.GetComponent<HealthBarBoss>().boss = security.gameObject;
+        GameObject healthCircleBar = Instantiate(healthCircle, transform.position, Quaternion.identity);
+        healthCircleBar.transform.parent = canvas1.transform;
+        healthCircleBar.GetComponent<HealthBarBoss>().boss = security.gameObject;
         // The rotation is set after parenting, so it is relative to canvas1.
-        create1.GetComponent<RectTransform>().localRotation = Quaternion.Euler(90f, 0f, 0f);
-        GameObject create = Instantiate(healthLenght, transform.position, Quaternion.Euler(0, 0f, 0));
-        create.transform.parent = canvas1.transform;
-        create.GetComponent<HealthBarBoss>().boss = security.gameObject;
-        create.GetComponent<RectTransform>().localRotation = Quaternion.Euler(45f, 316f, 357f);
+        healthCircleBar.GetComponent<RectTransform>().localRotation = Quaternion.Euler(90f, 0f, 0f);
+        GameObject healthLineBar = Instantiate(healthLenght, transform.position, Quaternion.identity);
+        healthLineBar.transform.parent = canvas1.transform;
+        healthLineBar.GetComponent<HealthBarBoss>().boss = security.gameObject;
+        healthLineBar.GetComponent<RectTransform>().localRotation = Quaternion.Euler(45f, 316f, 357f);
     }
 }
