@@ -35,7 +35,7 @@ public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.
                     // current weapon to weapon 0.
                     if (PlayerPrefs.GetString("Silencer") == "yes")
                     {
-                        if ((bool)(weapons[i].transform.GetChild(1).GetComponent<MeshRenderer>()))
+                        if (weapons[i].transform.GetChild(1).GetComponent<MeshRenderer>())
                         {
                             weapons[i].transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
                         }
@@ -61,8 +61,8 @@ public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.
             // hand while it is parented.
             cart.GetComponent<Rigidbody>().isKinematic = true;
             cart.GetComponent<Rigidbody>().freezeRotation = true;
-            cart.transform.localPosition = new Vector3(0, 2.7f, 0);
-            cart.transform.localEulerAngles = new Vector3(270, 270, 0);
+            cart.transform.localPosition = cartPosition;
+            cart.transform.localEulerAngles = cartRotation;
             buttonTake.SetActive(false);
             // The meter counts 0.111 per unit of mass already loaded, so nine units fill it. For
             // example, startMass 9 with maxMass 6 left means 3 units are loaded, giving a fill of
@@ -371,15 +371,15 @@ public partial class PlayerController : MonoBehaviour, AppodealAds.Unity.Common.
     IEnumerator CompleteMission2(int numberMission)
     {
         yield return new WaitForSeconds(1.0f);
-        float rangeX = cam.WorldToViewportPoint(transform.position).x;
-        float rangeY = cam.WorldToViewportPoint(transform.position).y;
+        float viewportX = cam.WorldToViewportPoint(transform.position).x;
+        float viewportY = cam.WorldToViewportPoint(transform.position).y;
         GameObject plus = GameObjectPool.Spawn(missionCompleteMoney, transform.position, Quaternion.Euler(0, 0, 0));
         plus.transform.SetParent(canvas.transform);
         // SetParent keeps the world transform by default, so the local scale is set back to 1
         // after parenting to the canvas.
         plus.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
         // The message is placed 0.2 of the screen height above the player's viewport position.
-        plus.GetComponent<RectTransform>().position = cam.ViewportToScreenPoint(new Vector3(rangeX, rangeY + 0.2f, 0));
+        plus.GetComponent<RectTransform>().position = cam.ViewportToScreenPoint(new Vector3(viewportX, viewportY + 0.2f, 0));
         // Only a Russian system language gets Russian text; every other language gets English.
         if(Application.systemLanguage.ToString() != "Russian") 
         {

@@ -124,7 +124,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 		}
 		
 		// For example, 2000 money against a moneyForShop of 4000 fills the bar to 0.5.
-		moneyProgress.fillAmount = (float)PlayerPrefs.GetInt("Money") / (float)moneyForShop;
+		moneyProgress.fillAmount = (float)PlayerPrefs.GetInt("Money") / moneyForShop;
 
 		//Choice main theme
 		if(!GetComponent<AudioSource>().isPlaying){
@@ -368,12 +368,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 			}
 
 			// Stays 0 when no weapon is active, and then child 0 is used below.
-			int counter = 0;
+			int activeWeapon = 0;
 			for(int i = 0; i < weapons.Count; i++){
 				if(weapons[i].activeSelf){
-					counter = i;
+					activeWeapon = i;
 
-					if(this.transform.GetChild(counter).name != "FlashPointLauncher" || handGunCopy.activeSelf){
+					if(this.transform.GetChild(activeWeapon).name != "FlashPointLauncher" || handGunCopy.activeSelf){
 						if(handGunCopy.activeSelf == false){
 							laser.SetPosition(0, this.transform.GetChild(i).GetComponent<Shooting>().startLaserPositin.transform.position);
 						}
@@ -415,7 +415,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 				shootRay.direction = handGunCopy.transform.GetChild(0).transform.up;
 			}
 
-			if(this.transform.GetChild(counter).name != "FlashPointLauncher" && handGunCopy.activeSelf == false && isCart == false){
+			if(this.transform.GetChild(activeWeapon).name != "FlashPointLauncher" && handGunCopy.activeSelf == false && isCart == false){
 				if(Physics.Raycast(shootRay, out shootHit, 500f)){
 					laser.SetPosition(1, shootHit.point);
 
@@ -443,10 +443,10 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 				roundLoad = 99;
 			}
 			
-			float roundPersent = loadingProgress / 100f;
+			float loadFraction = loadingProgress / 100f;
 			persent.GetComponent<Text>().text = roundLoad.ToString() + "%";
-			persentImage.GetComponent<Image>().fillAmount = roundPersent;
-			saleImage.GetComponent<Image>().fillAmount = roundPersent;
+			persentImage.GetComponent<Image>().fillAmount = loadFraction;
+			saleImage.GetComponent<Image>().fillAmount = loadFraction;
 		}
 
 		if(startShoot){
@@ -519,12 +519,12 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 					}
 				}
 
-				// Angle in degrees between where the right stick started and where it is now,
-				// since 57.29578 converts radians to degrees. A turn of 45 or more cancels
-				// auto-aim. A released stick reads as a zero vector, which normalizes to zero and
-				// gives exactly 90, so exactly 90 is skipped and letting go does not cancel.
-				float DotProduct = Mathf.Acos(Mathf.Clamp(Vector2.Dot(startPositionRightJoystick.normalized, endPositionRightJoystick.normalized), -1f, 1f)) * 57.29578f;
-				if(DotProduct >= 45f && DotProduct != 90f){
+				// Angle in degrees between where the right stick started and where it is now. A
+				// turn of 45 or more cancels auto-aim. A released stick reads as a zero vector,
+				// which normalizes to zero and gives exactly 90, so exactly 90 is skipped and
+				// letting go does not cancel.
+				float stickTurnAngle = Mathf.Acos(Mathf.Clamp(Vector2.Dot(startPositionRightJoystick.normalized, endPositionRightJoystick.normalized), -1f, 1f)) * Mathf.Rad2Deg;
+				if(stickTurnAngle >= 45f && stickTurnAngle != 90f){
 					target = null;
 					autoAim = false;
 					SetAim();
@@ -617,35 +617,35 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener 
 	public void AddItems(string number){
 		//Insert prefab
 
-		GameObject item = Instantiate(itemForSale, transform.position, Quaternion.Euler(0, 0, 90));
-		// The parent is set first so the child count below includes the new item.
-		item.transform.parent = scroll.transform;
+		GameObject row = Instantiate(itemForSale, transform.position, Quaternion.Euler(0, 0, 90));
+		// The parent is set first so the child count below includes the new row.
+		row.transform.parent = scroll.transform;
 		
 		int count = scroll.transform.childCount;
 
 		if(count == 1){
-			item.GetComponent<RectTransform>().localPosition = new Vector3(320, -120 * count);
+			row.GetComponent<RectTransform>().localPosition = new Vector3(320, -120 * count);
 		}
 		else{
-			// The first item sits at y -120 and each later one 225 lower, so the third is at -570.
-			item.GetComponent<RectTransform>().localPosition = new Vector3(320, -120 - (225 * (count - 1)));
+			// The first row sits at y -120 and each later one 225 lower, so the third is at -570.
+			row.GetComponent<RectTransform>().localPosition = new Vector3(320, -120 - (225 * (count - 1)));
 		}
 
-		item.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+		row.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
 
 
-		item.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("Name" + number));
-		item.transform.GetChild(2).GetComponent<Text>().text = PlayerPrefs.GetInt("Sell" + number).ToString();
+		row.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("Name" + number));
+		row.transform.GetChild(2).GetComponent<Text>().text = PlayerPrefs.GetInt("Sell" + number).ToString();
 		// Sale price is the list price minus SaleOff percent, for example 1000 at 20 gives 800.
-		item.transform.GetChild(1).GetComponent<Text>().text = (PlayerPrefs.GetInt("Sell" + number) / 100f * (100f - PlayerPrefs.GetInt("SaleOff" + number))).ToString();
-		item.transform.GetChild(3).GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("SaleImage" + number));
-		item.transform.GetChild(6).GetComponent<Text>().text = PlayerPrefs.GetString("Date" + number);
-		item.transform.GetChild(8).GetComponent<Text>().text = PlayerPrefs.GetInt("Sell" + number).ToString();
+		row.transform.GetChild(1).GetComponent<Text>().text = (PlayerPrefs.GetInt("Sell" + number) / 100f * (100f - PlayerPrefs.GetInt("SaleOff" + number))).ToString();
+		row.transform.GetChild(3).GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("SaleImage" + number));
+		row.transform.GetChild(6).GetComponent<Text>().text = PlayerPrefs.GetString("Date" + number);
+		row.transform.GetChild(8).GetComponent<Text>().text = PlayerPrefs.GetInt("Sell" + number).ToString();
 		// The saving is list minus sale price, for example 1000 and 800 give 200, or 125 and 62.5
 		// give 62.5. This parses both labels back; the sale price may be fractional.
-		item.transform.GetChild(5).GetComponent<Text>().text = (int.Parse(item.transform.GetChild(2).GetComponent<Text>().text) - float.Parse(item.transform.GetChild(1).GetComponent<Text>().text)).ToString();
+		row.transform.GetChild(5).GetComponent<Text>().text = (int.Parse(row.transform.GetChild(2).GetComponent<Text>().text) - float.Parse(row.transform.GetChild(1).GetComponent<Text>().text)).ToString();
 
-		// The content height grows by 230 per item, which is slightly more than the 225 step.
+		// The content height grows by 230 per row, which is slightly more than the 225 step.
 		scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 230 * scroll.transform.childCount);
 	}
 

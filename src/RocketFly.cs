@@ -11,7 +11,7 @@ public class RocketFly : MonoBehaviour
     private RaycastHit shootHit;
 	private float range = 1f;
 	private float speed = 14f;
-	private float rangeX, rangeY;
+	private float viewportX, viewportY;
 	private float enemyDist;
     public GameObject whoShoot;
 	private Rigidbody rBody;
@@ -43,8 +43,8 @@ public class RocketFly : MonoBehaviour
         // The ray always points along world -Z, whatever way the rocket faces, and reaches only 1
         // unit.
         shootRay.direction = -Vector3.forward;
-		rangeX = Camera.main.WorldToViewportPoint (transform.position).x;
-		rangeY = Camera.main.WorldToViewportPoint (transform.position).y;
+		viewportX = Camera.main.WorldToViewportPoint (transform.position).x;
+		viewportY = Camera.main.WorldToViewportPoint (transform.position).y;
 		Debug.DrawLine (transform.position, shootHit.point, Color.green);
 
         if (whoShoot)
@@ -52,7 +52,7 @@ public class RocketFly : MonoBehaviour
 			// Viewport coordinates outside 0..1 mean the rocket is off camera; for example, x =
 			// 1.02 is just past the right edge. This applies only when the shooter is named
 			// "Player".
-			if (whoShoot.name == "Player" & (rangeX >= 1f || rangeX <= 0f || rangeY >= 1f || rangeY <= 0f))
+			if (whoShoot.name == "Player" & (viewportX >= 1f || viewportX <= 0f || viewportY >= 1f || viewportY <= 0f))
 			{
 				GameObject expl = GameObjectPool.Spawn(explosion, transform.position, transform.rotation);
                 expl.GetComponent<Explosion>().whoShoot = whoShoot;

@@ -258,8 +258,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        public const float Deg2Rad = PI * 2f / 360f;
+        public const float Rad2Deg = 1f / Deg2Rad;
 
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Clamp01(float v) => v < 0f ? 0f : (v > 1f ? 1f : v);
