@@ -244,8 +244,8 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 					emergencyHealth[i + 1].transform.GetChild(emergencyHealth[i + 1].transform.childCount - 2).gameObject.SetActive(false);
 				else
 					emergencyHealth[i + 1].transform.GetChild(emergencyHealth[i + 1].transform.childCount - 2).gameObject.SetActive(true);
-				int current_level = emergencyHealth[i].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i].transform.GetChild(0).GetComponent<Text>().text);
-				int current_level_next = emergencyHealth[i + 1].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i + 1].transform.GetChild(0).GetComponent<Text>().text);
+				int currentPrice = emergencyHealth[i].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i].transform.GetChild(0).GetComponent<Text>().text);
+				int nextPrice = emergencyHealth[i + 1].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i + 1].transform.GetChild(0).GetComponent<Text>().text);
 				ChangePrice();
 				// Without this break, the loop would reach the option just activated at i + 1 and
 				// step again, jumping straight to the end.
@@ -272,8 +272,8 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 					emergencyHealth[i - 1].transform.GetChild(emergencyHealth[i - 1].transform.childCount - 2).gameObject.SetActive(false);
 				else
 					emergencyHealth[i - 1].transform.GetChild(emergencyHealth[i - 1].transform.childCount - 2).gameObject.SetActive(true);
-				int current_level = emergencyHealth[i].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i].transform.GetChild(0).GetComponent<Text>().text);
-				int current_level_next = emergencyHealth[i - 1].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i - 1].transform.GetChild(0).GetComponent<Text>().text);
+				int currentPrice = emergencyHealth[i].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i].transform.GetChild(0).GetComponent<Text>().text);
+				int nextPrice = emergencyHealth[i - 1].transform.GetChild(emergencyHealth[0].transform.childCount - 2).gameObject.activeSelf ? 0 : int.Parse(emergencyHealth[i - 1].transform.GetChild(0).GetComponent<Text>().text);
 				ChangePrice();
 				break;
 			}
@@ -347,8 +347,8 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 					else
 						emergencyGrenade[i + 1].transform.GetChild(3).gameObject.SetActive(true);
 				}
-				int current_level = emergencyGrenade[i].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i].transform.GetChild(0).GetComponent<Text>().text);
-				int current_level_next = emergencyGrenade[i + 1].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i + 1].transform.GetChild(0).GetComponent<Text>().text);
+				int currentPrice = emergencyGrenade[i].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i].transform.GetChild(0).GetComponent<Text>().text);
+				int nextPrice = emergencyGrenade[i + 1].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i + 1].transform.GetChild(0).GetComponent<Text>().text);
 				ChangePrice();
 				break;
 			}
@@ -383,8 +383,8 @@ public partial class PlayerController : MonoBehaviour,IRewardedVideoAdListener
 					else
 						emergencyGrenade[i - 1].transform.GetChild(3).gameObject.SetActive(true);
 				}
-				int current_level = emergencyGrenade[i].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i].transform.GetChild(0).GetComponent<Text>().text);
-				int current_level_next = emergencyGrenade[i - 1].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i - 1].transform.GetChild(0).GetComponent<Text>().text);
+				int currentPrice = emergencyGrenade[i].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i].transform.GetChild(0).GetComponent<Text>().text);
+				int nextPrice = emergencyGrenade[i - 1].transform.GetChild(3).gameObject.activeSelf ? 0 : int.Parse(emergencyGrenade[i - 1].transform.GetChild(0).GetComponent<Text>().text);
 				ChangePrice();
 				break;
 			}

@@ -185,9 +185,8 @@ public partial class PlayerController: MonoBehaviour, AppodealAds.Unity.Common.I
 
     public void UseHealthLittle()
     {
-        bool clickPermission = true;
        // Needs a stored count above zero and a finished cooldown.
-       if(PlayerPrefs.GetInt("Health_little") > 0 && isHealthLittle == clickPermission)
+       if(PlayerPrefs.GetInt("Health_little") > 0 && isHealthLittle)
         {
             // Restores a quarter of allHealth, for example 25 of 100, clamped to allHealth below.
             health += allHealth / 4;
@@ -234,9 +233,8 @@ public partial class PlayerController: MonoBehaviour, AppodealAds.Unity.Common.I
 
     public void UseHealthBig()
     {
-        bool clickPermission = true;
 
-        if (PlayerPrefs.GetInt("Health_big") > 0 && isHealthBig == clickPermission)
+        if (PlayerPrefs.GetInt("Health_big") > 0 && isHealthBig)
         {
             // Restores half of allHealth, for example 50 of 100, clamped to allHealth below.
             health += allHealth / 2;
@@ -275,28 +273,27 @@ public partial class PlayerController: MonoBehaviour, AppodealAds.Unity.Common.I
 
     public void UseMine()
     {
-        bool clickPermission = true;
-        if (PlayerPrefs.GetInt("Mine") > 0 && isMine == clickPermission)
+        if (PlayerPrefs.GetInt("Mine") > 0 && isMine)
         {
             isMine = false;
             mine.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = 1f;
             StartCoroutine("SetFillAmountLess", mine.transform.GetChild(1).gameObject);
 
-            GameObject mine_;
+            GameObject placedMine;
             // The mine is placed at a fixed height rather than the player's y. Scene 6 uses its
             // own height.
             if (scene == 6)
             {
-                mine_ = GameObjectPool.Spawn(prefMine, new Vector3(transform.position.x, 15.6f, transform.position.z), transform.rotation);
+                placedMine = GameObjectPool.Spawn(prefMine, new Vector3(transform.position.x, 15.6f, transform.position.z), transform.rotation);
             }
             else
             {
-                mine_ = GameObjectPool.Spawn(prefMine, new Vector3(transform.position.x, 0.1f, transform.position.z), transform.rotation);
+                placedMine = GameObjectPool.Spawn(prefMine, new Vector3(transform.position.x, 0.1f, transform.position.z), transform.rotation);
             }
             InstMusic(minePlant);
 
             // The mine is told which player placed it.
-            mine_.GetComponent<ForMine>().player = gameObject;
+            placedMine.GetComponent<ForMine>().player = gameObject;
 
             PlayerPrefs.SetInt("Mine", PlayerPrefs.GetInt("Mine") - 1);
             PlayerPrefs.Save();
@@ -344,8 +341,7 @@ public partial class PlayerController: MonoBehaviour, AppodealAds.Unity.Common.I
 
     public void UseGrenadeFlash()
     {
-        bool clickPermission = true;
-        if (PlayerPrefs.GetInt("GrenadeFlash") > 0 && isGrenadeFlash == clickPermission)
+        if (PlayerPrefs.GetInt("GrenadeFlash") > 0 && isGrenadeFlash)
         {
             isGrenadeFlash = false;
             grenadeFlash.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = 1f;
@@ -385,65 +381,65 @@ public partial class PlayerController: MonoBehaviour, AppodealAds.Unity.Common.I
     {
         if(isCart == true)
         {
-            int money = 0;
+            int cartTotal = 0;
             for (int i = 0; i < showItems.transform.childCount; i++)
             {
                 showItems.transform.GetChild(i).gameObject.SetActive(false);
             }
 
-            ForCartMass gupi = cart.GetComponent<ForCartMass>();
+            ForCartMass cartMass = cart.GetComponent<ForCartMass>();
 
             // The panel grows in 200-unit rows up to three, then widens by a column for every
             // further three items.
-            if(gupi.getUpedItems.Count == 0 || gupi.getUpedItems.Count == 1)
+            if(cartMass.getUpedItems.Count == 0 || cartMass.getUpedItems.Count == 1)
             {
                 showItems.GetComponent<RectTransform>().sizeDelta= new Vector2(430, 240);
             }
-            else if(gupi.getUpedItems.Count == 2)
+            else if(cartMass.getUpedItems.Count == 2)
             {
                 showItems.GetComponent<RectTransform>().sizeDelta = new Vector2(430, 440);
             }
-            else if (gupi.getUpedItems.Count == 3)
+            else if (cartMass.getUpedItems.Count == 3)
             {
                 showItems.GetComponent<RectTransform>().sizeDelta = new Vector2(430, 640);
             }
-            else if (gupi.getUpedItems.Count == 4 || gupi.getUpedItems.Count == 5 || gupi.getUpedItems.Count == 6)
+            else if (cartMass.getUpedItems.Count == 4 || cartMass.getUpedItems.Count == 5 || cartMass.getUpedItems.Count == 6)
             {
                 showItems.GetComponent<RectTransform>().sizeDelta = new Vector2(830, 640);
             }
-            else if (gupi.getUpedItems.Count == 7 || gupi.getUpedItems.Count == 8 || gupi.getUpedItems.Count == 9)
+            else if (cartMass.getUpedItems.Count == 7 || cartMass.getUpedItems.Count == 8 || cartMass.getUpedItems.Count == 9)
             {
                 showItems.GetComponent<RectTransform>().sizeDelta = new Vector2(1225, 640);
             }
 
 
             // Children 0 to 8 are item slots and child 9 is the total label.
-            for(int i = 0; i < gupi.getUpedItems.Count; i++)
+            for(int i = 0; i < cartMass.getUpedItems.Count; i++)
             {
-                showItems.transform.GetChild(i).GetComponent<ForGetSetItems>().item = gupi.getUpedItems[i].gameObject;
+                showItems.transform.GetChild(i).GetComponent<ForGetSetItems>().item = cartMass.getUpedItems[i].gameObject;
                 showItems.transform.GetChild(i).gameObject.SetActive(true);
-                showItems.transform.GetChild(i).GetChild(0).GetComponent<Image>().sprite = gupi.getUpedItems[i].GetComponent<ForBox>().boxImage;
-                showItems.transform.GetChild(i).GetChild(2).GetComponent<Image>().sprite = gupi.getUpedItems[i].GetComponent<ForBox>().imageSaleOff;
-                showItems.transform.GetChild(i).GetChild(3).GetComponent<Text>().text = "$" + gupi.getUpedItems[i].GetComponent<ForBox>().sell.ToString();
+                showItems.transform.GetChild(i).GetChild(0).GetComponent<Image>().sprite = cartMass.getUpedItems[i].GetComponent<ForBox>().boxImage;
+                showItems.transform.GetChild(i).GetChild(2).GetComponent<Image>().sprite = cartMass.getUpedItems[i].GetComponent<ForBox>().imageSaleOff;
+                showItems.transform.GetChild(i).GetChild(3).GetComponent<Text>().text = "$" + cartMass.getUpedItems[i].GetComponent<ForBox>().sell.ToString();
                 // Each item's discounted price is rounded before it is added. A $33 item at 10%
                 // off shows $29.7 but adds 30, so the total can differ from the sum of the shown
                 // prices.
-                money += Mathf.RoundToInt(gupi.getUpedItems[i].GetComponent<ForBox>().sell / 100f * (100f - gupi.getUpedItems[i].GetComponent<ForBox>().saleOff));
-                showItems.transform.GetChild(i).GetChild(4).GetComponent<Text>().text = "$" + (gupi.getUpedItems[i].GetComponent<ForBox>().sell / 100f * (100f - gupi.getUpedItems[i].GetComponent<ForBox>().saleOff));
+                cartTotal += Mathf.RoundToInt(cartMass.getUpedItems[i].GetComponent<ForBox>().sell / 100f * (100f - cartMass.getUpedItems[i].GetComponent<ForBox>().saleOff));
+                showItems.transform.GetChild(i).GetChild(4).GetComponent<Text>().text = "$" + (cartMass.getUpedItems[i].GetComponent<ForBox>().sell / 100f * (100f - cartMass.getUpedItems[i].GetComponent<ForBox>().saleOff));
                 // A massBox of 6 fills the bar completely.
-                showItems.transform.GetChild(i).GetChild(5).GetComponent<Image>().fillAmount= (gupi.getUpedItems[i].GetComponent<ForBox>().massBox)/6f;
+                showItems.transform.GetChild(i).GetChild(5).GetComponent<Image>().fillAmount= (cartMass.getUpedItems[i].GetComponent<ForBox>().massBox)/6f;
             }
 
             showItems.transform.GetChild(9).gameObject.SetActive(true);
             if (Application.systemLanguage.ToString() != "Russian")
             {
-                showItems.transform.GetChild(9).GetComponent<Text>().text = "Total: $ " + Mathf.RoundToInt(money);
+                showItems.transform.GetChild(9).GetComponent<Text>().text = "Total: $ " + cartTotal;
             }
             else if(Application.systemLanguage.ToString() == "Russian")
             {
-                showItems.transform.GetChild(9).GetComponent<Text>().text = "Всего: $ " + Mathf.RoundToInt(money);
+                showItems.transform.GetChild(9).GetComponent<Text>().text = "Всего: $ " + cartTotal;
             }
-            PlayerPrefs.SetInt("MoneyInCart", Mathf.RoundToInt(money));
+            PlayerPrefs.SetInt("MoneyInCart", cartTotal);
             PlayerPrefs.Save();
             // The total turns red when it is more than the player's saved "Money".
             if(PlayerPrefs.GetInt("MoneyInCart") > PlayerPrefs.GetInt("Money"))
