@@ -400,7 +400,7 @@ public class GetPoints : MonoBehaviour {
 		{
 			if (boxName == "multicooker_m")
 			{
-				StartCoroutine("setNewItemsOnLevel70");
+				StartCoroutine("setNewItemsOnLevel70MultiCooc");
 			}
 
 			else if (boxName == "tablet_m")
@@ -411,7 +411,7 @@ public class GetPoints : MonoBehaviour {
 
 			else
 			{
-				StartCoroutine("setNewItemsOnLevel70MultiCooc");
+				StartCoroutine("setNewItemsOnLevel70");
 
 			}
 		}

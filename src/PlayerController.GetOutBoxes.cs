@@ -76,7 +76,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                 {
                     if (itemInCart.GetComponent<ForGetSetItems>().item == cart.GetComponent<ForCartMass>().getUpedItems[i].gameObject)
                     {
-                        GameObject itemToCart;
+                        GameObject boughtItem;
                         // Price after discount is RoundToInt(sell / 100 * (100 - saleOff)). For
                         // example, sell 250 with saleOff 30 costs 175. Mathf.RoundToInt sends .5
                         // to the even integer, so sell 125 with saleOff 50 costs 62, not 63. If
@@ -139,7 +139,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
 
                             cart.GetComponent<ForCartMass>().maxMass += cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().massBox;
                             rainbowFull.GetComponent<Image>().fillAmount -= 0.111f * cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().massBox;
-                            itemToCart = cart.GetComponent<ForCartMass>().getUpedItems[i].gameObject;
+                            boughtItem = cart.GetComponent<ForCartMass>().getUpedItems[i].gameObject;
                             // The spawn point is marked empty so it can take a new item.
                             if (cart.GetComponent<ForCartMass>().getUpedItems[i].GetComponent<ForBox>().point)
                             {
@@ -149,7 +149,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                             
                             InstMusic(coin);
                             // Detached from the cart before it goes back to the pool.
-                            itemToCart.transform.parent = null;
+                            boughtItem.transform.parent = null;
 
                             // AllCount counts every purchase on every level.
                             PlayerPrefs.SetInt("AllCount", PlayerPrefs.GetInt("AllCount") + 1);
@@ -159,7 +159,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                             {
                                 // & evaluates both sides. Each task counter stops at its target,
                                 // so MissionComplete fires once, when the count first equals it.
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "fridge_m" & PlayerPrefs.GetInt("Tasks1_1") < 5)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "fridge_m" & PlayerPrefs.GetInt("Tasks1_1") < 5)
                                 {
                                     PlayerPrefs.SetInt("Tasks1_1", PlayerPrefs.GetInt("Tasks1_1") + 1);
                                     PlayerPrefs.Save();
@@ -169,7 +169,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                                     }
                                 }
 
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "tv_m" & PlayerPrefs.GetInt("Tasks1_2") < 10)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "tv_m" & PlayerPrefs.GetInt("Tasks1_2") < 10)
                                 {
                                     PlayerPrefs.SetInt("Tasks1_2", PlayerPrefs.GetInt("Tasks1_2") + 1);
                                     PlayerPrefs.Save();
@@ -179,7 +179,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                                     }
                                 }
 
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "tablet_m" & PlayerPrefs.GetInt("Tasks1_7") < 5)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "tablet_m" & PlayerPrefs.GetInt("Tasks1_7") < 5)
                                 {
                                     PlayerPrefs.SetInt("Tasks1_7", PlayerPrefs.GetInt("Tasks1_7") + 1);
                                     PlayerPrefs.Save();
@@ -189,7 +189,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                                     }
                                 }
 
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "kettle_m" & PlayerPrefs.GetInt("Tasks1_9") < 10)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "kettle_m" & PlayerPrefs.GetInt("Tasks1_9") < 10)
                                 {
                                     PlayerPrefs.SetInt("Tasks1_9", PlayerPrefs.GetInt("Tasks1_9") + 1);
                                     PlayerPrefs.Save();
@@ -199,7 +199,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                                     }
                                 }
 
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "speakers_m" & PlayerPrefs.GetInt("Tasks1_10") < 5)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "speakers_m" & PlayerPrefs.GetInt("Tasks1_10") < 5)
                                 {
                                     PlayerPrefs.SetInt("Tasks1_10", PlayerPrefs.GetInt("Tasks1_10") + 1);
                                     PlayerPrefs.Save();
@@ -212,7 +212,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                             else if (scene == 4)
                             {
                                 // On this level only a tv at 70 percent off counts.
-                                if (itemToCart.GetComponent<ForBox>().boxImage.name == "tv_m" & PlayerPrefs.GetInt("Tasks2_4") < 5 & itemToCart.GetComponent<ForBox>().saleOff == 70)
+                                if (boughtItem.GetComponent<ForBox>().boxImage.name == "tv_m" & PlayerPrefs.GetInt("Tasks2_4") < 5 & boughtItem.GetComponent<ForBox>().saleOff == 70)
                                 {
                                     PlayerPrefs.SetInt("Tasks2_4", PlayerPrefs.GetInt("Tasks2_4") + 1);
                                     PlayerPrefs.Save();
@@ -291,7 +291,7 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
                                 }
                             }
 
-                            GameObjectPool.Unspawn(itemToCart); //удалить не пойдет или уронит SpawnPool
+                            GameObjectPool.Unspawn(boughtItem); //удалить не пойдет или уронит SpawnPool
                         }
                         // Reached whether or not the item was bought, so at most one cart entry is
                         // handled per call.
@@ -387,25 +387,25 @@ public partial class PlayerController : MonoBehaviour, IRewardedVideoAdListener
     public void setNewItemsOnLevel(GameObject item, float pers30, float pers50, float pers70)
     {
         boxName = item.GetComponent<ForBox>().boxImage.name;
-        // a is an integer from 0 to 99. For example, with pers30 = 40 and pers50 = 30, a from 0 to
-        // 40 gives -30 and a from 41 to 69 gives -50. For a from 70 up, -70 needs (int)(a *
+        // random is an integer from 0 to 99. For example, with pers30 = 40 and pers50 = 30, random
+        // from 0 to 40 gives -30 and from 41 to 69 gives -50. From 70 up, -70 needs (int)(random *
         // HeroLucky) >= 70. The chain has no final else, so a HeroLucky below 1 can leave no
         // respawn scheduled at all; a missing key counts as 1.
-        int a = UnityEngine.Random.Range(0, 100);
+        int random = UnityEngine.Random.Range(0, 100);
 
         // The chance split applies only when scene minus CountShops equals 2. Every other case
         // always schedules a -30 respawn.
         if ((scene - PlayerPrefs.GetInt("CountShops")) == 2)
         {
-            if (a >= 0 & a <= pers30)
+            if (random >= 0 & random <= pers30)
             {
                 StartCoroutine("setNewItemsOnLevel30");
             }
-            else if (a > pers30 & a < (pers30 + pers50))
+            else if (random > pers30 & random < (pers30 + pers50))
             {
                 StartCoroutine("setNewItemsOnLevel50");
             }
-            else if ((int)(a * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
+            else if ((int)(random * PlayerPrefs.GetFloat("HeroLucky", 1f)) >= (pers30 + pers50))
             {
                 if (boxName == "multicooker_m")
                 {
