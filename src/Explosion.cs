@@ -126,8 +126,6 @@ public class Explosion : MonoBehaviour
                 rb.useGravity = true;
                 rb.AddExplosionForce(power * 10, explosionPos, radius, 1.0F);
             }
-            // Assigned and used only in the hero branch.
-            Rigidbody rbs;
             if (hit.transform.tag == "GasBallon")
             {
                 // The shooter is recorded before the damage. Whatever the gas tank does when its
@@ -147,7 +145,7 @@ public class Explosion : MonoBehaviour
                 // already blown over.
                 if (!hit.transform.parent.parent.GetComponent<PlayerController>().isWater & !hit.transform.parent.parent.GetComponent<PlayerController>().isBloodTrackBody & !hit.transform.parent.parent.GetComponent<PlayerController>().isExploid)
                 {
-                    rbs = hit.transform.parent.parent.GetComponent<Rigidbody>();
+                    Rigidbody heroBody = hit.transform.parent.parent.GetComponent<Rigidbody>();
                     hit.transform.parent.parent.GetComponent<PlayerController>().health -= damage;
                     // The health bar fill is the ratio of remaining health to allHealth.
                     hit.transform.parent.parent.GetComponent<PlayerController>().heroHealth.GetComponent<Image>().fillAmount =
@@ -159,9 +157,9 @@ public class Explosion : MonoBehaviour
                     {
                         hit.transform.parent.parent.GetComponent<PlayerController>().isCart = false;
                         hit.transform.parent.parent.GetComponent<PlayerController>().animator.SetBool("isCart", false);
-                        GameObject go =hit.transform.parent.parent.GetComponent<PlayerController>().aim.GetChild(0).gameObject;
-                        go.GetComponent<ForCart>().enabled = true;
-                        go.GetComponent<ForCart>().DropCart();
+                        GameObject heldCart = hit.transform.parent.parent.GetComponent<PlayerController>().aim.GetChild(0).gameObject;
+                        heldCart.GetComponent<ForCart>().enabled = true;
+                        heldCart.GetComponent<ForCart>().DropCart();
                         hit.transform.parent.parent.GetComponent<PlayerController>().handGunCopy.SetActive(false);
                         for (int a=0; a< hit.transform.parent.parent.GetComponent<PlayerController>().weapons.Count; a++)
                         {
@@ -176,8 +174,8 @@ public class Explosion : MonoBehaviour
                     // enabled it would keep the body pinned to the navmesh.
                     hit.transform.parent.parent.GetComponent<Animator>().SetTrigger("isSlip");
                     hit.transform.parent.parent.GetComponent<Sample>().enabled = false;
-                    rbs.isKinematic = false;
-                    rbs.useGravity = true;
+                    heroBody.isKinematic = false;
+                    heroBody.useGravity = true;
                     hit.transform.parent.parent.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
                     // Disabling the trigger collider stops later blasts from hitting the hero
                     // while down. The grandparent's BoxCollider turns solid so the thrown body
@@ -186,7 +184,7 @@ public class Explosion : MonoBehaviour
                     hit.transform.parent.parent.GetComponent<BoxCollider>().isTrigger = false;
                     // Strongest multiplier, 750. Upwards modifier 2.0 throws the hero higher than
                     // props.
-                    rbs.AddExplosionForce(power * 750, explosionPos, radius, 2.0F);
+                    heroBody.AddExplosionForce(power * 750, explosionPos, radius, 2.0F);
                     // Hides the first child of every weapon while the hero is down.
                     for (int we = 0; we < hit.transform.parent.parent.GetComponent<PlayerController>().weapons.Count; we++)
                     {
@@ -604,11 +602,11 @@ public class Explosion : MonoBehaviour
 
     /// <summary>
     /// A person killed by the hero, by a blast or by a bullet (Shooting.Fire): Kills, the scene's
-    /// kill missions and their rewards. name is the killer's own name, so the counts tied to a
-    /// blast's kind (ExplosionBarrel, ExplosionMine, ExplosionGrenade, ExplosionRocket) move only
+    /// kill missions and their rewards. killerName is the killer's own name, so the counts tied
+    /// to a blast's kind (ExplosionBarrel, ExplosionMine, ExplosionGrenade, ExplosionRocket) move only
     /// for that blast; damage adds to the Tasks5_4 total.
     /// </summary>
-    public static void CountKill(GameObject whoShoot, Collider hit, string name, int damage)
+    public static void CountKill(GameObject whoShoot, Collider hit, string killerName, int damage)
     {
         PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
         PlayerPrefs.Save();
@@ -665,11 +663,11 @@ public class Explosion : MonoBehaviour
                     whoShoot.GetComponent<PlayerController>().MissionComplete(500, 2);
                 }
             }
-            // Here name is the killer's own object name. A blast's prefix
+            // Here killerName is the killer's own object name. A blast's prefix
             // (ExplosionBarrel, ExplosionMine, ExplosionGrenade,
             // ExplosionRocket) decides which weapon-specific mission
             // advances; a gun's name advances none.
-            if (name.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks2_5") < 3)
+            if (killerName.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks2_5") < 3)
             {
                 PlayerPrefs.SetInt("Tasks2_5", PlayerPrefs.GetInt("Tasks2_5") + 1);
                 PlayerPrefs.Save();
@@ -716,7 +714,7 @@ public class Explosion : MonoBehaviour
                     PlayerPrefs.Save();
                 }
             }
-            if (name.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks3_9") < 5)
+            if (killerName.StartsWith("ExplosionBarrel") && PlayerPrefs.GetInt("Tasks3_9") < 5)
             {
                 PlayerPrefs.SetInt("Tasks3_9", PlayerPrefs.GetInt("Tasks3_9") + 1);
                 PlayerPrefs.Save();
@@ -726,7 +724,7 @@ public class Explosion : MonoBehaviour
                     whoShoot.GetComponent<PlayerController>().MissionComplete(1000, 5);
                 }
             }
-            if (name.StartsWith("ExplosionMine") && PlayerPrefs.GetInt("Tasks3_6") < 5)
+            if (killerName.StartsWith("ExplosionMine") && PlayerPrefs.GetInt("Tasks3_6") < 5)
             {
                 PlayerPrefs.SetInt("Tasks3_6", PlayerPrefs.GetInt("Tasks3_6") + 1);
                 PlayerPrefs.Save();
@@ -786,7 +784,7 @@ public class Explosion : MonoBehaviour
                     whoShoot.GetComponent<PlayerController>().MissionComplete(1500, 7);
                 }
             }
-            if (name.StartsWith("ExplosionGrenade")   && PlayerPrefs.GetInt("Tasks4_2") < 10)
+            if (killerName.StartsWith("ExplosionGrenade")   && PlayerPrefs.GetInt("Tasks4_2") < 10)
             {
                 PlayerPrefs.SetInt("Tasks4_2", PlayerPrefs.GetInt("Tasks4_2") + 1);
                 PlayerPrefs.Save();
@@ -809,7 +807,7 @@ public class Explosion : MonoBehaviour
         }
         else if (whoShoot.GetComponent<PlayerController>().scene == 7 & whoShoot.name == "Player")
         {
-            if (name.StartsWith("ExplosionRocket") && PlayerPrefs.GetInt("Tasks5_6") < 50)
+            if (killerName.StartsWith("ExplosionRocket") && PlayerPrefs.GetInt("Tasks5_6") < 50)
             {
                 PlayerPrefs.SetInt("Tasks5_6", PlayerPrefs.GetInt("Tasks5_6") + 1);
                 PlayerPrefs.Save();

@@ -209,18 +209,18 @@ public class LevelController : MonoBehaviour
 			for (int i = 0; i < 2; i++) {
 				// Position and rotation come from two separate random points. The yaw is then
 				// replaced, so only that rotation's x and z tilt survive.
-				GameObject forLifeTime = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation) as GameObject;
-				forLifeTime.transform.eulerAngles = new Vector3 (forLifeTime.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), forLifeTime.transform.eulerAngles.z);
+				GameObject deadMan = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation);
+				deadMan.transform.eulerAngles = new Vector3 (deadMan.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), deadMan.transform.eulerAngles.z);
 			}
 		} else if (scene == 4) {
 			for (int i = 0; i < 3; i++) {
-				GameObject forLifeTime = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation) as GameObject;
-				forLifeTime.transform.eulerAngles = new Vector3 (forLifeTime.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), forLifeTime.transform.eulerAngles.z);
+				GameObject deadMan = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation);
+				deadMan.transform.eulerAngles = new Vector3 (deadMan.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), deadMan.transform.eulerAngles.z);
 			}
 		} else if (scene == 5 |scene==6|scene==7) {
 			for (int i = 0; i < 4; i++) {
-				GameObject forLifeTime = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation) as GameObject;
-				forLifeTime.transform.eulerAngles = new Vector3 (forLifeTime.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), forLifeTime.transform.eulerAngles.z);
+				GameObject deadMan = Instantiate (deadManPrefabs [UnityEngine.Random.Range (0, deadManPrefabs.Count)], deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.position, deadManPoints [UnityEngine.Random.Range (0, deadManPoints.Count)].transform.rotation);
+				deadMan.transform.eulerAngles = new Vector3 (deadMan.transform.eulerAngles.x, UnityEngine.Random.Range (0, 360), deadMan.transform.eulerAngles.z);
 			}
 		}
 
@@ -237,36 +237,36 @@ public class LevelController : MonoBehaviour
 		if (PlayerPrefs.GetString ("FirstGame") == "no") {
 			SetItemsOnLevel ();
 
-			int k = 0;
+			int kept = 0;
 
 			// Eight carts each take and remove a distinct point. The big cart then picks from what
 			// remains, so cartSpawn needs at least nine entries.
 			for (int i = 0; i < 8; i++) {
 				int c = UnityEngine.Random.Range (0, cartSpawn.Count);
-				GameObject cart2 = GameObjectPool.Spawn (cart, cartSpawn [c].transform.position, Quaternion.Euler(270f,UnityEngine.Random.Range (0f, 360f), 0f)) as GameObject;
+				GameObjectPool.Spawn (cart, cartSpawn [c].transform.position, Quaternion.Euler(270f,UnityEngine.Random.Range (0f, 360f), 0f));
 				cartSpawn.Remove (cartSpawn [c].gameObject);
 			}
 
 			int p = UnityEngine.Random.Range (0, cartSpawn.Count);
-			GameObject cart3 = GameObjectPool.Spawn (bigCart, cartSpawn [p].transform.position, Quaternion.Euler(270f,UnityEngine.Random.Range (0f, 360f), 0f)) as GameObject;
+			GameObjectPool.Spawn (bigCart, cartSpawn [p].transform.position, Quaternion.Euler(270f,UnityEngine.Random.Range (0f, 360f), 0f));
 
 			// Walked from the end, so dropping a point shifts none that is still to be rolled.
 			for (int i = pointsCassList.Count - 1; i >= 0; i--) {
 				// Range(0, 100) gives 0 to 99. Rolls above 50 (49 of 100 values) deactivate the
 				// point and drop it from the list, unless it is the last one left, so the level
-				// keeps a checkout. The other points are counted in k.
-				int j = UnityEngine.Random.Range (0, 100);
-				if (j > 50 & pointsCassList.Count > 1) {
+				// keeps a checkout. The other points are counted in kept.
+				int roll = UnityEngine.Random.Range (0, 100);
+				if (roll > 50 & pointsCassList.Count > 1) {
 					pointsCassList [i].SetActive (false);
 					pointsCassList.Remove (pointsCassList [i].gameObject);
 				}else
 				{
-					k = k + 1;
+					kept = kept + 1;
 				}
 			}
 
-			// When k equals the remaining count, one of the kept points is set active.
-			if (k == pointsCassList.Count) {
+			// When kept equals the remaining count, one of the kept points is set active.
+			if (kept == pointsCassList.Count) {
 				pointsCassList [UnityEngine.Random.Range (0, pointsCassList.Count)].SetActive (true);
 			}
 		}
@@ -361,7 +361,7 @@ public class LevelController : MonoBehaviour
 		// above are already saved before the boss appears.
 		yield return new WaitForSeconds (UnityEngine.Random.Range (1f, 9f));
 
-		GameObject Newperson = Instantiate (boss, startSpawnPoint.transform.position, startSpawnPoint.transform.rotation) as GameObject;
+		GameObject Newperson = Instantiate (boss, startSpawnPoint.transform.position, startSpawnPoint.transform.rotation);
 		// The boss prefab's child and weapon slots are indexed by scene - 1, so scene 4 shows
 		// child 3 and weapon 3. The prefab needs at least as many children and weapons as the
 		// highest scene using it.
@@ -375,14 +375,14 @@ public class LevelController : MonoBehaviour
 		Newperson.GetComponent<BasePersonController> ().life = health;
 		Newperson.GetComponent<BasePersonController> ().allLife = health;
 
-		GameObject circle = Instantiate (healthCircle, (this.transform).position, Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+		GameObject circle = Instantiate (healthCircle, transform.position, Quaternion.identity);
 		// Both health bars are parented to canvas1 and follow the spawned boss through
 		// HealthBarBoss.boss.
 		circle.transform.parent = canvas1.transform;
 		circle.GetComponent<HealthBarBoss> ().boss = Newperson.gameObject;
 		circle.GetComponent<RectTransform> ().localRotation = Quaternion.Euler (90, 0f, 0);
 
-		GameObject lenght = Instantiate (healthLenght, (this.transform).position, Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+		GameObject lenght = Instantiate (healthLenght, transform.position, Quaternion.identity);
 		lenght.transform.parent = canvas1.transform;
 		lenght.GetComponent<HealthBarBoss> ().boss = Newperson.gameObject;
 		lenght.GetComponent<RectTransform> ().localRotation = Quaternion.Euler (45f, 316f, 357f);
@@ -413,24 +413,24 @@ public class LevelController : MonoBehaviour
 		GameObject Newperson = null;
 
 		for (int i = 0; i < wildPersons.Count; i++) {
-			// The integer overload excludes the upper bound, so k is 3 or 4. Each wild prefab
+			// The integer overload excludes the upper bound, so slot is 3 or 4. Each wild prefab
 			// needs children and weapons at both indices.
-			int k = UnityEngine.Random.Range (3, 5);
-			Newperson = Instantiate (wildPersons [i], startSpawnPoint.transform.position, startSpawnPoint.transform.rotation) as GameObject;
-			Newperson.transform.GetChild (k).gameObject.SetActive (true);
-			Newperson.GetComponent<BasePersonController> ().weapons [k].gameObject.SetActive (true);
+			int slot = UnityEngine.Random.Range (3, 5);
+			Newperson = Instantiate (wildPersons [i], startSpawnPoint.transform.position, startSpawnPoint.transform.rotation);
+			Newperson.transform.GetChild (slot).gameObject.SetActive (true);
+			Newperson.GetComponent<BasePersonController> ().weapons [slot].gameObject.SetActive (true);
 			// Health grows by 50 per scene from scene 4. Scene 4 gives 300, scene 5 gives 350, and
 			// scene 7 gives 450.
 			Newperson.GetComponent<BasePersonController> ().life = 300+50*(scene-4);
 			Newperson.GetComponent<BasePersonController> ().allLife = 300+50*(scene-4);
 			wildPersonsOnLevel.Add (Newperson.gameObject);
 
-			GameObject circle = Instantiate (healthCircle, (this.transform).position, Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+			GameObject circle = Instantiate (healthCircle, transform.position, Quaternion.identity);
 			circle.transform.parent = canvas1.transform;
 			circle.GetComponent<HealthBarBoss> ().boss = Newperson.gameObject;
 			circle.GetComponent<RectTransform> ().localRotation = Quaternion.Euler (90, 0f, 0);
 
-			GameObject lenght = Instantiate (healthLenght, (this.transform).position, Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+			GameObject lenght = Instantiate (healthLenght, transform.position, Quaternion.identity);
 			lenght.transform.parent = canvas1.transform;
 			lenght.GetComponent<HealthBarBoss> ().boss = Newperson.gameObject;
 			lenght.GetComponent<RectTransform> ().localRotation = Quaternion.Euler (45f, 316f, 357f);
@@ -506,21 +506,21 @@ public class LevelController : MonoBehaviour
 	/// </summary>
 	public void SetItemsOnLevel ()
 	{
-		GameObject forLifeTime;
+		GameObject item;
 
 		for (int i = 0; i < countRefr; i++) {
 			for (int j = 0; j < spawnRefr.Count; j++) {
 				if (spawnRefr [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Refr, spawnRefr [j].transform.position, Refr.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Refr, spawnRefr [j].transform.position, Refr.transform.rotation);
 					spawnRefr [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<BoxCollider> ().enabled = true;
 					// The item keeps its spawn point in ForBox.point, tying it to the
 					// ForSpawnItems slot it occupied.
-					forLifeTime.GetComponent<ForBox> ().point = spawnRefr [j].gameObject;
+					item.GetComponent<ForBox> ().point = spawnRefr [j].gameObject;
 					// The base price is set before SetSaleOff, so the discount is stored alongside
 					// it.
-					forLifeTime.GetComponent<ForBox> ().sell = sellRefr;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<ForBox> ().sell = sellRefr;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -529,12 +529,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countWash; i++) {
 			for (int j = 0; j < spawnWash.Count; j++) {
 				if (spawnWash [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Wash, spawnWash [j].transform.position, Wash.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Wash, spawnWash [j].transform.position, Wash.transform.rotation);
 					spawnWash [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnWash [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellWash;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnWash [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellWash;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -543,12 +543,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countTV; i++) {
 			for (int j = 0; j < spawnTV.Count; j++) {
 				if (spawnTV [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (TV, spawnTV [j].transform.position, TV.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (TV, spawnTV [j].transform.position, TV.transform.rotation);
 					spawnTV [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnTV [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellTV;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnTV [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellTV;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -557,12 +557,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countMicro; i++) {
 			for (int j = 0; j < spawnMicro.Count; j++) {
 				if (spawnMicro [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Micro, spawnMicro [j].transform.position, Micro.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Micro, spawnMicro [j].transform.position, Micro.transform.rotation);
 					spawnMicro [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnMicro [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellMicro;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnMicro [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellMicro;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -571,12 +571,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countCooc; i++) {
 			for (int j = 0; j < spawnCooc.Count; j++) {
 				if (spawnCooc [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Cooc, spawnCooc [j].transform.position, Cooc.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Cooc, spawnCooc [j].transform.position, Cooc.transform.rotation);
 					spawnCooc [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnCooc [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellCooc;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnCooc [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellCooc;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -585,12 +585,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countMultiCooc; i++) {
 			for (int j = 0; j < spawnMultiCooc.Count; j++) {
 				if (spawnMultiCooc [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (MultiCooc, spawnMultiCooc [j].transform.position, MultiCooc.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (MultiCooc, spawnMultiCooc [j].transform.position, MultiCooc.transform.rotation);
 					spawnMultiCooc [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnMultiCooc [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellMultiCooc;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnMultiCooc [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellMultiCooc;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -599,12 +599,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countToster; i++) {
 			for (int j = 0; j < spawnToster.Count; j++) {
 				if (spawnToster [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Toster, spawnToster [j].transform.position, Toster.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Toster, spawnToster [j].transform.position, Toster.transform.rotation);
 					spawnToster [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnToster [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellToster;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnToster [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellToster;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -613,12 +613,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countTeapot; i++) {
 			for (int j = 0; j < spawnTeapot.Count; j++) {
 				if (spawnTeapot [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Teapot, spawnTeapot [j].transform.position, Teapot.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Teapot, spawnTeapot [j].transform.position, Teapot.transform.rotation);
 					spawnTeapot [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnTeapot [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellTeapot;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnTeapot [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellTeapot;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -627,12 +627,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countIron; i++) {
 			for (int j = 0; j < spawnIron.Count; j++) {
 				if (spawnIron [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Iron, spawnIron [j].transform.position, Iron.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Iron, spawnIron [j].transform.position, Iron.transform.rotation);
 					spawnIron [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnIron [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellIron;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnIron [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellIron;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -641,12 +641,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countSub; i++) {
 			for (int j = 0; j < spawnSub.Count; j++) {
 				if (spawnSub [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Sub, spawnSub [j].transform.position, Sub.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Sub, spawnSub [j].transform.position, Sub.transform.rotation);
 					spawnSub [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnSub [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellSub;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnSub [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellSub;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -655,12 +655,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countDryer; i++) {
 			for (int j = 0; j < spawnDryer.Count; j++) {
 				if (spawnDryer [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Dryer, spawnDryer [j].transform.position, Dryer.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Dryer, spawnDryer [j].transform.position, Dryer.transform.rotation);
 					spawnDryer [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnDryer [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellDryer;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnDryer [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellDryer;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -669,12 +669,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countPS; i++) {
 			for (int j = 0; j < spawnPS.Count; j++) {
 				if (spawnPS [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (PS, spawnPS [j].transform.position, PS.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (PS, spawnPS [j].transform.position, PS.transform.rotation);
 					spawnPS [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnPS [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellPS;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnPS [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellPS;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -683,12 +683,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countIpad; i++) {
 			for (int j = 0; j < spawnIpad.Count; j++) {
 				if (spawnIpad [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Ipad, spawnIpad [j].transform.position, Ipad.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Ipad, spawnIpad [j].transform.position, Ipad.transform.rotation);
 					spawnIpad [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnIpad [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellIpad;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnIpad [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellIpad;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -697,12 +697,12 @@ public class LevelController : MonoBehaviour
 		for (int i = 0; i < countMixer; i++) {
 			for (int j = 0; j < spawnMixer.Count; j++) {
 				if (spawnMixer [j].GetComponent<ForSpawnItems> ().isEmpty) {
-					forLifeTime = GameObjectPool.Spawn (Mixer, spawnMixer [j].transform.position, Mixer.transform.rotation) as GameObject;
+					item = GameObjectPool.Spawn (Mixer, spawnMixer [j].transform.position, Mixer.transform.rotation);
 					spawnMixer [j].GetComponent<ForSpawnItems> ().isEmpty = false;
-					forLifeTime.GetComponent<BoxCollider> ().enabled = true;
-					forLifeTime.GetComponent<ForBox> ().point = spawnMixer [j].gameObject;
-					forLifeTime.GetComponent<ForBox> ().sell = sellMixer;
-					SetSaleOff (forLifeTime);
+					item.GetComponent<BoxCollider> ().enabled = true;
+					item.GetComponent<ForBox> ().point = spawnMixer [j].gameObject;
+					item.GetComponent<ForBox> ().sell = sellMixer;
+					SetSaleOff (item);
 					break;
 				}
 			}
@@ -805,17 +805,13 @@ public class LevelController : MonoBehaviour
 	{
 		// pointsEnemyList may contain the same transform more than once after addTargetPoint,
 		// which raises that point's odds.
-		int i = UnityEngine.Random.Range (0, pointsEnemyList.Count);
-		GameObject target = pointsEnemyList [i].gameObject;
-		return target;
+		return pointsEnemyList [UnityEngine.Random.Range (0, pointsEnemyList.Count)].gameObject;
 	}
 
 	public GameObject generateCassPoint ()
 	{
 		// This draws from the list left after Start removed the deactivated checkout points.
-		int i = UnityEngine.Random.Range (0, pointsCassList.Count);
-		GameObject target = pointsCassList [i].gameObject;
-		return target;
+		return pointsCassList [UnityEngine.Random.Range (0, pointsCassList.Count)].gameObject;
 	}
 
 	public void addTargetPoint (GameObject target)
