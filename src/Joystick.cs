@@ -59,12 +59,11 @@ public class Joystick : MonoBehaviour, IPointerUpHandler, IDragHandler, IPointer
     
     void Update()
     {
-        bool isTrue = true;
         endMouse = cam.ViewportToScreenPoint(Input.mousePosition);
         distance = Vector2.Distance(startMouse, endMouse);
         // Axes update only while Activate has set isAction and the mouse has moved since Activate;
         // a still finger keeps the last input.
-        if (distance > 0 & isAction == isTrue)
+        if (distance > 0 & isAction)
         {
             UpdateVirtualAxes(transform.position);
         }

@@ -29,7 +29,6 @@ public class NullScene : MonoBehaviour {
 	}
 
 	void Update () {
-		bool isStop = true;
 		if (isStart) {
 			
 			panel.GetComponent<Image> ().color = new Color (
@@ -41,7 +40,7 @@ public class NullScene : MonoBehaviour {
 		}
 
 		// Fires once: isStart is cleared here, so the fade stops and only one load starts.
-		if (panel.GetComponent<Image> ().color.a >= 1 && isStart == isStop) {
+		if (panel.GetComponent<Image> ().color.a >= 1 && isStart) {
 			isStart = false;
 			// Any value other than "no", including an unset key, loads scene 1.
 			if (PlayerPrefs.GetString ("FirstGame") == "no")

@@ -86,21 +86,21 @@ public class SelectHeroAttributes : MonoBehaviour {
 	{
         // Picker width in screen pixels, scaled from a 1920-wide layout. For example, 400 wide on
         // a 960-pixel screen gives 400 / (1920 / 960) = 200.
-        float radiusPicker = gradient.GetComponent<RectTransform>().rect.size.x / (1920f / Screen.width);
-        Texture2D myColorTexture = (Texture2D)gradient.GetComponent<Image>().sprite.texture;
+        float pickerWidth = gradient.GetComponent<RectTransform>().rect.size.x / (1920f / Screen.width);
+        Texture2D myColorTexture = gradient.GetComponent<Image>().sprite.texture;
 
         Vector2 imagePosition = new Vector2(gradient.GetComponent<RectTransform>().position.x, Screen.height - gradient.GetComponent<RectTransform>().position.y);
-        Vector2 pickPosition = (Vector2)Input.mousePosition;
+        Vector2 pickPosition = Input.mousePosition;
 
         // Texels per screen pixel; for example, 512 / 200 = 2.56. The texture must be readable for
         // GetPixel to work.
-        float x = (float)myColorTexture.width / radiusPicker;
-        float y = (float)myColorTexture.height / radiusPicker;
+        float scaleX = myColorTexture.width / pickerWidth;
+        float scaleY = myColorTexture.height / pickerWidth;
         Vector2 pos = pickPosition - imagePosition;
         // The row is offset by half the texture height. Out-of-range coordinates are resolved by
         // the texture's wrap mode.
-        Color pixelColor = myColorTexture.GetPixel((int)((float)x * (float)(pos.x)),
-                                 (int)((float)myColorTexture.height / 2) + (int)((float)y * (float)(pos.y)));
+        Color pixelColor = myColorTexture.GetPixel((int)(scaleX * pos.x),
+                                 (int)((float)myColorTexture.height / 2) + (int)(scaleY * pos.y));
 
         // Accessing .material gives this renderer its own material copy, so the colour does not
         // spread to other objects using the same material.
@@ -113,16 +113,16 @@ public class SelectHeroAttributes : MonoBehaviour {
 
     public void SelectColorCap()
     {
-        float radiusPicker = gradientCap.GetComponent<RectTransform>().rect.size.x / (1920f / Screen.width);
-        Texture2D myColorTexture = (Texture2D)gradientCap.GetComponent<Image>().sprite.texture;
+        float pickerWidth = gradientCap.GetComponent<RectTransform>().rect.size.x / (1920f / Screen.width);
+        Texture2D myColorTexture = gradientCap.GetComponent<Image>().sprite.texture;
 
         Vector2 imagePosition = new Vector2(gradientCap.GetComponent<RectTransform>().position.x, Screen.height - gradientCap.GetComponent<RectTransform>().position.y);
-        Vector2 pickPosition = (Vector2)Input.mousePosition;
-        float x = (float)myColorTexture.width / radiusPicker;
-        float y = (float)myColorTexture.height / radiusPicker;
+        Vector2 pickPosition = Input.mousePosition;
+        float scaleX = myColorTexture.width / pickerWidth;
+        float scaleY = myColorTexture.height / pickerWidth;
         Vector2 pos = pickPosition - imagePosition;
-        Color pixelColor = myColorTexture.GetPixel((int)((float)x * (float)(pos.x)),
-                                 (int)(1.58f * (float)myColorTexture.height) + (int)((float)y * (float)(pos.y)));
+        Color pixelColor = myColorTexture.GetPixel((int)(scaleX * pos.x),
+                                 (int)(1.58f * myColorTexture.height) + (int)(scaleY * pos.y));
 
         cap.GetComponent<MeshRenderer>().material.color = pixelColor;
         capColor.GetComponent<Image>().color = pixelColor;

@@ -8,7 +8,7 @@ public class changePersent : MonoBehaviour
 {
     public Sprite spr1;
     public Sprite spr2;
-    SpriteRenderer spriting;
+    SpriteRenderer spriteRenderer;
 
     bool change;
     public float timer = 0.5f;
@@ -16,8 +16,8 @@ public class changePersent : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        this.spriting = transform.GetComponent<SpriteRenderer>();
-        this.spriting.sprite = spr1;
+        this.spriteRenderer = transform.GetComponent<SpriteRenderer>();
+        this.spriteRenderer.sprite = spr1;
     }
 
     // Update is called once per frame
@@ -33,13 +33,13 @@ public class changePersent : MonoBehaviour
                 if (!change)
                 {
                     // The first swap sets spr1 again, so spr2 first appears after two intervals.
-                    this.spriting.sprite = spr1;
+                    this.spriteRenderer.sprite = spr1;
                     change = true;
                     timer = this.newTimer;
                 }
                 else
                 {
-                    this.spriting.sprite = spr2;
+                    this.spriteRenderer.sprite = spr2;
                     change = false;
                     timer = this.newTimer;
                 }

@@ -8,7 +8,7 @@ public class changeSprite : MonoBehaviour
 {
     public Sprite spr1;
     public Sprite spr2;
-    Image spriting;
+    Image image;
 
     bool change;
     public Sprite sprStart;
@@ -16,8 +16,8 @@ public class changeSprite : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        this.spriting = transform.GetComponent<Image>();
-        this.spriting.sprite = spr1;
+        this.image = transform.GetComponent<Image>();
+        this.image.sprite = spr1;
     }
 
     // Update is called once per frame
@@ -33,7 +33,7 @@ public class changeSprite : MonoBehaviour
                 {
                     // The first swap sets spr1 again, which Start already showed, so spr2 first
                     // appears after two intervals, about one second.
-                    this.spriting.sprite = spr1;
+                    this.image.sprite = spr1;
                     change = true;
                     // The inspector timer only sets the first delay; every later interval is 0.5
                     // seconds.
@@ -41,7 +41,7 @@ public class changeSprite : MonoBehaviour
                 }
                 else
                 {
-                    this.spriting.sprite = spr2;
+                    this.image.sprite = spr2;
                     change = false;
                     timer = 0.5f;
                 }
@@ -54,13 +54,13 @@ public class changeSprite : MonoBehaviour
             {
                 if (!change)
                 {
-                    this.spriting.sprite = spr1;
+                    this.image.sprite = spr1;
                     change = true;
                     timer = 0.5f;
                 }
                 else
                 {
-                    this.spriting.sprite = spr2;
+                    this.image.sprite = spr2;
                     change = false;
                     timer = 0.5f;
                 }

@@ -8,7 +8,7 @@ public class changeSpriteBig : MonoBehaviour
 {
     public Sprite spr1;
     public Sprite spr2;
-    Image spriting;
+    Image image;
 
     bool change;
     public Sprite sprStart;
@@ -16,8 +16,8 @@ public class changeSpriteBig : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        this.spriting = transform.GetComponent<Image>();
-        this.spriting.sprite = spr1;
+        this.image = transform.GetComponent<Image>();
+        this.image.sprite = spr1;
     }
 
     // Update is called once per frame
@@ -32,13 +32,13 @@ public class changeSpriteBig : MonoBehaviour
                 if (!change)
                 {
                     // The first swap sets spr1 again, so spr2 first appears after two intervals.
-                    this.spriting.sprite = spr1;
+                    this.image.sprite = spr1;
                     change = true;
                     timer = 0.5f;
                 }
                 else
                 {
-                    this.spriting.sprite = spr2;
+                    this.image.sprite = spr2;
                     change = false;
                     timer = 0.5f;
                 }
@@ -51,13 +51,13 @@ public class changeSpriteBig : MonoBehaviour
             {
                 if (!change)
                 {
-                    this.spriting.sprite = spr1;
+                    this.image.sprite = spr1;
                     change = true;
                     timer = 0.5f;
                 }
                 else
                 {
-                    this.spriting.sprite = spr2;
+                    this.image.sprite = spr2;
                     change = false;
                     timer = 0.5f;
                 }
