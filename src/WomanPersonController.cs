@@ -21,7 +21,7 @@ public class WomanPersonController : BasePersonController
         {
             this.generateHead();
         }
-        // Head and texture are chosen before base.Start runs, which presumably applies them.
+        // Head and texture are chosen before base.Start runs, which applies the texture.
         base.Start();
     }
 
